@@ -1,0 +1,100 @@
+using System;
+using UnityEngine;
+using ThinksquirrelSoftware.Utilities;
+
+public class SpeedRays : MonoSingleton<SpeedRays>
+{
+	//constants for speed ray amount and positions
+	private const int RAYS_COUNT = 60;
+	private const float SCALE_MIN = 0.5f;
+	private const float SCALE_MAX = 0.8f;
+	private const float CENTER_OFFSET_TO_TOP = 0.3f;
+	
+	public SpeedRay speedRayPrefab;
+	private bool m_isPlaying;
+	private SpeedRay[] m_rays = new SpeedRay[60];
+
+	
+	private void Start()
+	{
+		if (this.speedRayPrefab == null)
+		{
+			throw new ArgumentNullException("speedRayPrefab");
+		}
+		//some camera mathematic
+		//arrangement speed rays around camera
+		Camera mainCameraCamera = Camera.mainCamera;
+		Transform transform = Camera.mainCamera.transform;
+		Transform transform2 = base.transform;
+		// Screen corners are projected at the rays' distance from the camera, so the rays sit on
+		// the visible screen border.
+		float num = Vector3.Distance(transform.position, transform2.position);
+		Vector3 vector = mainCameraCamera.ScreenToWorldPoint(new Vector3(0f, 0f, num));
+		Vector3 vector2 = mainCameraCamera.ScreenToWorldPoint(new Vector3(0f, (float)mainCameraCamera.pixelHeight, num));
+		Vector3 vector3 = mainCameraCamera.ScreenToWorldPoint(new Vector3((float)mainCameraCamera.pixelWidth, 0f, num));
+		Vector3 vector4 = mainCameraCamera.ScreenToWorldPoint(new Vector3((float)mainCameraCamera.pixelWidth, (float)mainCameraCamera.pixelHeight, num));
+		// The rays point at a spot 80% up the screen, centered horizontally.
+		Vector3 vector5 = mainCameraCamera.ScreenToWorldPoint(new Vector3((float)mainCameraCamera.pixelWidth / 2f, (float)mainCameraCamera.pixelHeight * 0.8f, num));
+		for (int i = 0; i < this.m_rays.Length; i++)
+		{
+			GameObject gameObject = UnityEngine.Object.Instantiate(this.speedRayPrefab.gameObject) as GameObject;
+			Transform transform3 = gameObject.transform;
+			transform3.parent = transform2;
+			transform3.position = this.SelectRayPosition(vector, vector2, vector3, vector4);
+			Vector3 vector6 = vector5 - transform3.position;
+			// Each ray faces the camera's forward and has its up axis toward the focus point.
+			transform3.rotation = Quaternion.LookRotation(transform.forward, vector6);
+			// Scale is 0.5 to 0.8 of the distance to the focus point; at 10 units away, 5 to 8.
+			float num2 = UnityEngine.Random.Range(0.5f, 0.8f) * vector6.magnitude;
+			transform3.localScale = new Vector3(num2, num2, num2);
+			this.m_rays[i] = gameObject.GetComponent<SpeedRay>();
+			// The rays are made once and kept inactive until Show.
+			gameObject.SetActiveRecursively(false);
+		}
+	}
+	
+	//random position on one of the screen edges
+	private Vector3 SelectRayPosition(Vector3 leftBottom, Vector3 leftTop, Vector3 rightBottom, Vector3 rightTop)
+	{
+		// Range(0, 4) gives 0 to 3, so the default branch is never taken.
+		switch (UnityEngine.Random.Range(0, 4))
+		{
+		case 0:
+			return Vector3.Lerp(leftBottom, leftTop, UnityEngine.Random.value);
+		case 1:
+			return Vector3.Lerp(rightBottom, rightTop, UnityEngine.Random.value);
+		case 2:
+			return Vector3.Lerp(leftBottom, rightBottom, UnityEngine.Random.value);
+		case 3:
+			return Vector3.Lerp(leftTop, rightTop, UnityEngine.Random.value);
+		default:
+			throw new ApplicationException("Wrong Random value");
+		}
+	}
+	
+	//make speed rays act and show, and shake it
+	public void Show()
+	{
+		for (int i = 0; i < this.m_rays.Length; i++)
+		{
+			this.m_rays[i].ActivateAndStart();
+		}
+		this.m_isPlaying = true;
+		// Shake runs on every Show call, even if the rays are already playing.
+		CameraShake.Shake();
+	}
+	
+	//same but for hiding
+	public void Hide()
+	{
+		// Guarded so Hide without a Show does not set stop flags.
+		if (this.m_isPlaying)
+		{
+			for (int i = 0; i < this.m_rays.Length; i++)
+			{
+				this.m_rays[i].StopAndDeactivate();
+			}
+			this.m_isPlaying = false;
+		}
+	}
+}
