@@ -196,8 +196,7 @@ public class Coin : MonoBehaviour
             }
         }
         
-        // Moves down while m_moveDir is 1, so the direction flags read the opposite of the sign.
-        m_transform.Translate(0f, -MOVE_AMPLITUDE * m_moveDir * Time.deltaTime, 0f);
+        m_transform.Translate(0f, MOVE_AMPLITUDE * m_moveDir * Time.deltaTime, 0f);
         m_transform.Rotate(0f, 125 * Time.deltaTime * rotationSpeedModifier, 0f);
     }
     public void SetRandomPositionAndRotation()

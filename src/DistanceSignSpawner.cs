@@ -89,7 +89,7 @@ public class DistanceSignSpawner : MonoBehaviour
         // on to stop early.
         foreach (var run in MonoSingleton<LocalRunsHistoryScript>.Instance.GetBestRuns())
         {
-            var score = new GameCenter.LeaderboardScore() { userName = run.playerName, value = run.score };
+            var score = new GameCenter.LeaderboardScore() { userName = run.playerName, value = run.distance };
             m_distances.Add(score);            
         }
         m_distances.Sort(DistanceSortFunctionAsc);

@@ -58,6 +58,7 @@ public class FishSpawner : MonoSingleton<FishSpawner>
     private void InitPools()
     {
         m_poolCollection = PoolManager.poolCollections["Fishes"];
+        EnsureDespawnOnBehindCamera(fishPackPrefab.gameObject);
         m_poolCollection.AddPool(fishPackPrefab.gameObject, INIT_POOL_COUNT);
     }
 

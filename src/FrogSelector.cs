@@ -135,13 +135,13 @@ public class FrogSelector : MonoSingleton<FrogSelector>
 	}
 	
 	/// <summary>
-	/// The search uses currentFrogIndex, not the argument. It throws if that skin is missing from
-	/// the sorted list, and it wraps from the dearest skin back to the cheapest.
+	/// It throws if that skin is missing from the sorted list, and it wraps from the dearest skin
+	/// back to the cheapest.
 	/// </summary>
 	private int GetNextSkinIndex(int currentSkinIndex)
 	{
 		for (int i = 0; i < skinsSortedIds.Length; i++) {
-			if ((byte) skinsSortedIds[i] == currentFrogIndex) {
+			if ((byte) skinsSortedIds[i] == currentSkinIndex) {
 				if (i < skinsSortedIds.Length - 1) {
 					return (byte) skinsSortedIds[i + 1];
 				}
@@ -150,17 +150,16 @@ public class FrogSelector : MonoSingleton<FrogSelector>
 				}
 			}
 		}
-		throw new ApplicationException("Current skin index '" + currentFrogIndex + "' not found in sorted skins list");
+		throw new ApplicationException("Current skin index '" + currentSkinIndex + "' not found in sorted skins list");
 	}
 	
 	/// <summary>
-	/// As with the forward step, this searches from currentFrogIndex and wraps from the cheapest
-	/// skin to the dearest.
+	/// As with the forward step, this wraps from the cheapest skin to the dearest.
 	/// </summary>
 	private int GetPrevSkinIndex(int currentSkinIndex)
 	{
 		for (int i = 0; i < skinsSortedIds.Length; i++) {
-			if ((byte) skinsSortedIds[i] == currentFrogIndex) {
+			if ((byte) skinsSortedIds[i] == currentSkinIndex) {
 				if (i > 0) {
 					return (byte) skinsSortedIds[i - 1];
 				}
@@ -169,7 +168,7 @@ public class FrogSelector : MonoSingleton<FrogSelector>
 				}
 			}
 		}
-		throw new ApplicationException("Current skin index '" + currentFrogIndex + "' not found in sorted skins list");
+		throw new ApplicationException("Current skin index '" + currentSkinIndex + "' not found in sorted skins list");
 	}
 	
 	private void OnBackwardButtonClick()

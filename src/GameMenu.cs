@@ -1999,6 +1999,8 @@ public class GameMenu : MonoSingleton<GameMenu>
 
 	public void OnScoreMultiplierIncrease()
 	{
+		m_scoreMultiplierByPlatforms++;
+		UpdateScoreMultiplierText();
 	}
 
 	public void OnScoreMultiplierReset()

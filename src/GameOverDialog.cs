@@ -108,7 +108,7 @@ public class GameOverDialog : MonoBehaviour {
 		// Все апгрейды усилений, доступные для покупки
 		foreach (StoreAssets.EVirtualUpgradableItems booster in Enum.GetValues(typeof(StoreAssets.EVirtualUpgradableItems))) {
 			StoreAssets.EAllItemIds upgradeId = StoreInterface.instance.GetNextUpgrade(booster);
-			if (upgradeId != StoreAssets.EAllItemIds.None) {
+			if (upgradeId != StoreAssets.EAllItemIds.NONE) {
 				availableIds.Add(upgradeId);
 			}
 		}
@@ -245,12 +245,13 @@ public class GameOverDialog : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only remembers the pressed button; OnPostCompleted reads its share type, so a post must
-	/// follow a click here.
+	/// Remembers the pressed button, which OnPostCompleted reads, and requests the screenshot that
+	/// is shared.
 	/// </summary>
 	private void OnShareButtonClick(GameObject sender) {
 		// Фокус на кнопке
 		m_currentShareButton = sender.GetComponent<ShareButton>();
+		Camera.main.GetComponent<ScreenshotCapturer>().RequestScreenshot(OnScreenshotCaptured);
 	}
 
 	private void OnScreenshotCaptured(Texture2D screenshot) {

@@ -270,7 +270,7 @@ public class GearSelector : MonoBehaviour {
 			}
 			// The revert button is greyed only when nothing is equipped. If something is equipped
 			// while "none" is being viewed, revert stays enabled so it can be removed.
-			if (GetCurrentlyEquippedItem() == StoreAssets.EAllItemIds.EAllItemIds_Dummy && revertButton.collider.enabled)
+			if (GetCurrentlyEquippedItem() == StoreAssets.EAllItemIds.NONE && revertButton.collider.enabled)
 			{
 				revertButton.collider.enabled = false;
 				revertButtonLabel.color = Color.gray;

@@ -213,9 +213,9 @@ public class IngameAchievementState
         
         // Uses real time, so pauses and timeScale changes still count toward play time.
         m_levelStartTime = Time.realtimeSinceStartup;
-        // The no-miss streak starts at the spawn position; the furthest-Z record carries over from
-        // earlier levels.
+        // The no-miss streak and the furthest-Z record start at the spawn position.
         m_frogNoMissStartZPos = frogZPos;
+        m_frogLastZPos = frogZPos;
     }
 
     public void OnLevelEnd()

@@ -155,7 +155,7 @@ public class PotentialPurchasesCounter : MonoBehaviour
     {
         StoreAssets.EAllItemIds upgradeItem = StoreInterface.instance.GetNextUpgrade(baseItem);
         // None means no further upgrade exists, so a maxed upgrade never counts.
-        if (upgradeItem == StoreAssets.EAllItemIds.None) return false;
+        if (upgradeItem == StoreAssets.EAllItemIds.NONE) return false;
         if (StoreInterface.instance.GetPrice(upgradeItem.ToString()) > storeInterface.GetCoinsCount()) return false;
 
         return true;

@@ -122,7 +122,7 @@ public class SDUpgradableSubsection : MonoBehaviour
 		string text = null;
 		string text2 = null;
 		//no more upgrade available
-		if (this.m_nextUpgradeItemId == StoreAssets.EAllItemIds.NULL)
+		if (this.m_nextUpgradeItemId == StoreAssets.EAllItemIds.NONE)
 		{
 			text = string.Format(SDUpgradableSubsection.LOCALIZATION_KEY_TITLE, this.baseItemId.ToString());
 			text2 = string.Format(SDUpgradableSubsection.LOCALIZATION_KEY_DESCRIPTION, this.baseItemId.ToString());

@@ -15,18 +15,28 @@ public class SaveMeVideoButton : MonoBehaviour
 
 	private void Awake()
 	{
-		// The button starts disabled; the initial color is read after SetAvailable(false) has
-		// already set the disabled color.
-		this.SetAvailable(false);
+		// The button starts disabled; the initial color is read before SetAvailable(false) sets
+		// the disabled color.
 		this.labelInitialColor = this.label.color;
+		this.SetAvailable(false);
 	}
 
 	public void OnReset()
 	{
+		this.SetAvailable(VungleAd.Instance().IsVideoAvailable());
 	}
 
+	/// <summary>
+	/// Available while the ad service has a video, greyed otherwise; the shadow's state tells the
+	/// shown one. A started ad keeps the collider off until OnContinueAfterVideoAd.
+	/// </summary>
 	private void Update()
 	{
+		bool available = VungleAd.Instance().IsVideoAvailable();
+		if (available != this.labelShadow.enabled)
+		{
+			this.SetAvailable(available);
+		}
 	}
 
 	private void OnClick()

@@ -40,8 +40,8 @@ public static class TextFormatting
     {
         if (value >= 100000)
         {
-            // Integer division drops the remainder, e.g. 250000 gives "2 km".
-            return FormatBigIntValueToText(value / 100000) + KILOMETERS_ADDITION;
+            // Whole kilometres, e.g. 250000 gives "250 km".
+            return FormatBigIntValueToText(value / 1000) + KILOMETERS_ADDITION;
         }
         else
         {

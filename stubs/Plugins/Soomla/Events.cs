@@ -1,0 +1,97 @@
+// Stands in for the Soomla store's static events (subscribed with += and -=).
+using System;
+using UnityEngine;
+
+namespace Soomla
+{
+	/// <summary>
+	/// The store's events. Balance and purchase events of virtual (coin) purchases are raised at once,
+	/// inside the call that caused them; market (billing) answers come on a later frame (see
+	/// StoreController). A handler that throws is reported with Debug.LogException and the other handlers
+	/// still run, as the store delivers each event as its own message.
+	/// </summary>
+	public static class Events
+	{
+		public static Action OnBillingNotSupported;
+
+		public static Action<VirtualCurrency, int, int> OnCurrencyBalanceChanged;
+
+		public static Action<VirtualGood, int, int> OnGoodBalanceChanged;
+
+		public static Action<PurchasableVirtualItem> OnItemPurchased;
+
+		public static Action OnMarketItemsRefreshed;
+
+		public static Action<PurchasableVirtualItem> OnMarketPurchase;
+
+		public static Action<PurchasableVirtualItem> OnMarketPurchaseCancelled;
+
+		public static Action<bool> OnRestoreTransactionsFinished;
+
+		public static Action OnRestoreTransactionsStarted;
+
+		public static Action<string> OnUnexpectedErrorInStore;
+
+		internal static void Raise(Action handlers)
+		{
+			if (handlers == null)
+			{
+				return;
+			}
+			foreach (Action handler in handlers.GetInvocationList())
+			{
+				try
+				{
+					handler();
+				}
+				catch (Exception e)
+				{
+					Report(e);
+				}
+			}
+		}
+
+		internal static void Raise<T>(Action<T> handlers, T arg)
+		{
+			if (handlers == null)
+			{
+				return;
+			}
+			foreach (Action<T> handler in handlers.GetInvocationList())
+			{
+				try
+				{
+					handler(arg);
+				}
+				catch (Exception e)
+				{
+					Report(e);
+				}
+			}
+		}
+
+		internal static void Raise<T>(Action<T, int, int> handlers, T item, int balance, int amountAdded)
+		{
+			if (handlers == null)
+			{
+				return;
+			}
+			foreach (Action<T, int, int> handler in handlers.GetInvocationList())
+			{
+				try
+				{
+					handler(item, balance, amountAdded);
+				}
+				catch (Exception e)
+				{
+					Report(e);
+				}
+			}
+		}
+
+		private static void Report(Exception e)
+		{
+			Debug.LogException(e);
+		}
+	}
+}
