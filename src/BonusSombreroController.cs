@@ -68,6 +68,7 @@ public class BonusSombreroController : MonoSingleton<BonusSombreroController>
 
     public bool NeedScheduleBonusSombreroNotification(out DateTime notificationTime1, out DateTime notificationTime2)
     {
+        InitLastGameoverTimestamp();
         notificationTime1 = m_lastGameoverTimestamp.AddDays(BONUS_SOMBRERO_NOTIFICATION_DELAY_DAYS1);
         notificationTime2 = m_lastGameoverTimestamp.AddDays(BONUS_SOMBRERO_NOTIFICATION_DELAY_DAYS2);
        

@@ -14,10 +14,15 @@ public class CloudSync : MonoSingleton<CloudSync>
 	// Use this for initialization
 	void Start()
 	{
+		iCloudPrefs.AccountChanged += OnAccountChanged;
+		iCloudPrefs.ValuesChangedExternally += OnValuesChanged;
+		Resync();
 	}
 
 	protected override void OnReleaseInstance ()
 	{
+		iCloudPrefs.AccountChanged -= OnAccountChanged;
+		iCloudPrefs.ValuesChangedExternally -= OnValuesChanged;
 		base.OnReleaseInstance();
 	}
 
@@ -75,5 +80,6 @@ public class CloudSync : MonoSingleton<CloudSync>
 
 	public void SetItemPurchased(StoreAssets.EAllItemIds itemId)
 	{
+		iCloudPrefs.SetInt(STORE_ITEM_PREFIX + itemId, 1);
 	}
 }
