@@ -76,6 +76,12 @@ public static partial class GameScene
 		UIAtlas referenceAtlas = SceneTools.New("Menu Atlas Reference", assets.transform, typeof(UIAtlas)).GetComponent<UIAtlas>();
 		referenceAtlas.replacement = menuAtlas;
 		SceneTools.Set(mainMenu, "referenceMenuAtlas", referenceAtlas);
+		SceneTools.Set(mainMenu, "referenceDropsAtlas", SceneTools.New("Drops Atlas Prefab(640)", assets.transform, typeof(UIAtlas)).GetComponent<UIAtlas>());
+		foreach (string font in new[] { "18_36", "24_48", "32_64", "36_72", "56_112" })
+		{
+			SceneTools.Set(mainMenu, "referenceSansitaOne_" + font, SceneTools.New("SansitaOne" + font, assets.transform, typeof(UIFont)).GetComponent<UIFont>());
+		}
+		SceneTools.Set(mainMenu, "landingSpotPrefab", SceneTools.New("Landing Spot Prefab", assets.transform));
 		SceneTools.Set(mainMenu, "backgroundPlayerPrefab", UiBackgroundPlayerPrefab(assets.transform));
 
 		BuildMainMenu(gameMenu, mainMenu, menu);
@@ -249,6 +255,8 @@ public static partial class GameScene
 		SceneTools.Set(gameMenu, "continue_hatsCount", UiCounter("HatsCount", save));
 		UISlider countdown = SceneTools.New("Countdown", save, typeof(UISlider)).GetComponent<UISlider>();
 		countdown.foreground = UiSprite("Fill", countdown.transform, "countdown_fill").transform;
+		countdown.eventReceiver = countdown.gameObject;
+		countdown.functionName = "";
 		SceneTools.Set(gameMenu, "continueSpriteSlider", countdown);
 		GameObject videoButton = SceneTools.New("VideoButton", save, typeof(BoxCollider), typeof(SaveMeVideoButton));
 		SaveMeVideoButton video = videoButton.GetComponent<SaveMeVideoButton>();
@@ -371,13 +379,16 @@ public static partial class GameScene
 		// The page strip: items one page right of it and coins two; the section change tweens it.
 		GameObject pages = SceneTools.New("Pages", st, typeof(StoreHorizontalScroller), typeof(SpringPosition));
 		StoreHorizontalScroller scroller = pages.GetComponent<StoreHorizontalScroller>();
-		pages.GetComponent<SpringPosition>().enabled = false;
+		SpringPosition pagesSpring = pages.GetComponent<SpringPosition>();
+		pagesSpring.eventReceiver = pages;
+		pagesSpring.callWhenFinished = "OnScrollComplete";
+		pagesSpring.enabled = false;
 		TweenPosition pagesTween = UiTween<TweenPosition>(pages, target, "OnChangeSectionComplete");
 		pagesTween.duration = 0.4f;
 		pagesTween.method = UITweener.Method.EaseInOut;
 		SceneTools.Set(scroller, "m_transform", pages.transform);
 		SceneTools.Set(scroller, "tweenPosition", pagesTween);
-		SceneTools.Set(scroller, "springPosition", pages.GetComponent<SpringPosition>());
+		SceneTools.Set(scroller, "springPosition", pagesSpring);
 		SceneTools.Set(scroller, "store_interactionObject", interaction);
 		SceneTools.Set(scroller, "gameMenu", gameMenu);
 		SceneTools.Set(scroller, "rotator", rotator);
@@ -408,6 +419,7 @@ public static partial class GameScene
 		store.SetActiveRecursively(false);
 
 		GameObject storeCamera = SceneTools.New("StoreCamera", ui, typeof(Camera), typeof(UIDraggableCamera));
+		storeCamera.GetComponent<UIDraggableCamera>().rootForBounds = pages.transform;
 		SceneTools.Set(gameMenu, "store_draggableCamera", storeCamera.GetComponent<UIDraggableCamera>());
 		SceneTools.Set(gameMenu, "store_draggableCameraTransform", storeCamera.transform);
 
@@ -445,6 +457,7 @@ public static partial class GameScene
 		GameObject body = SceneTools.New("Body", bunch.transform, typeof(SubsectionsSwitch));
 		SubsectionsSwitch bodySwitch = body.GetComponent<SubsectionsSwitch>();
 		SceneTools.Set(bodySwitch, "frogSelector", frogSelector);
+		SceneTools.Set(bodySwitch, "accessoriesController", accessories);
 		SceneTools.Set(clothing, "bodySubsectionSwitch", bodySwitch);
 		SceneTools.Set(clothing, "bodySection", body);
 		SceneTools.Set(mainMenu, "clothingStore_bodySubsectionsTransform", body.transform);
@@ -560,6 +573,7 @@ public static partial class GameScene
 		SceneTools.Set(settings, "bottomRightTransform", SceneTools.New("BottomRight", content).transform);
 		SceneTools.Set(settings, "stationaryCameraTransform", SceneTools.New("StationaryCamera", settings.transform).transform);
 		GameObject settingsCamera = SceneTools.New("SettingsCamera", settings.transform, typeof(Camera), typeof(UIDraggableCamera));
+		settingsCamera.GetComponent<UIDraggableCamera>().rootForBounds = content;
 		SceneTools.Set(settings, "draggableCamera", settingsCamera.GetComponent<UIDraggableCamera>());
 		SceneTools.Set(settings, "draggableCameraTransform", settingsCamera.transform);
 		SceneTools.Set(settings, "titleBoardTr", UiLabel("Title", content, "Settings").transform);
@@ -641,6 +655,7 @@ public static partial class GameScene
 		sectionsTween.method = UITweener.Method.EaseInOut;
 		SceneTools.Set(statistics, "tweenPosition", sectionsTween);
 		SceneTools.Set(statistics, "sectionsRootTransform", sectionsRoot.transform);
+		statCamera.GetComponent<UIDraggableCamera>().rootForBounds = sectionsRoot.transform;
 
 		string[] captions =
 		{

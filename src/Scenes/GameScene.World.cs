@@ -702,6 +702,7 @@ public static partial class GameScene
 	static ResettableObject Resettable(GameObject go, string callback)
 	{
 		ResettableObject reset = SceneTools.Add<ResettableObject>(go);
+		reset.OnResetCallbackTaget = go;
 		reset.OnResetCallbackName = callback;
 		return reset;
 	}

@@ -62,7 +62,7 @@ namespace UnityEngine
 		private static GameObject CloneGameObject(GameObject src, Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
 			GameObject go = new GameObject(src.name);
-			go.m_active = src.m_active;
+			go.m_active = src.m_prefabActive ?? src.m_active;
 			go.tag = src.tag;
 			go.layer = src.layer;
 			map[src] = go;

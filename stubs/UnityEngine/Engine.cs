@@ -11,6 +11,20 @@ namespace UnityEngine
 
 		public static float FrameTime = 1f / 30f;
 
+		/// <summary>
+		/// Makes a built hierarchy a prefab asset: it leaves the scene (no messages, not found) and
+		/// its clones get the active flags it had when this was called.
+		/// </summary>
+		public static void MakePrefab(GameObject root)
+		{
+			root.m_prefabActive = root.m_active;
+			root.active = false;
+			foreach (Transform child in root.m_transform.m_children.ToArray())
+			{
+				MakePrefab(child.m_gameObject);
+			}
+		}
+
 		private static int s_order;
 		private static readonly List<GameObject> s_gameObjects = new List<GameObject>();
 		private static readonly List<Component> s_components = new List<Component>();

@@ -10,6 +10,7 @@ namespace UnityEngine
 		internal Transform m_transform;
 		internal bool m_active = true;
 		internal bool m_keptOnLoad;
+		internal bool? m_prefabActive;
 		internal readonly int m_order;
 		private string m_tag = "Untagged";
 
