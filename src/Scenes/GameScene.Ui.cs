@@ -24,7 +24,7 @@ public static partial class GameScene
 		GameObject menuObject = SceneTools.New("GameMenu", ui, typeof(UIPanel), typeof(GameMenu));
 		GameMenu gameMenu = menuObject.GetComponent<GameMenu>();
 		Transform menu = menuObject.transform;
-		UiResettable(menuObject, false);
+		UiResettable(menuObject, false, "OnReset");
 		SceneTools.Set(gameMenu, "uiPanel", menuObject.GetComponent<UIPanel>());
 		SceneTools.Set(gameMenu, "mainUiCamera", uiCameraObject.GetComponent<UICamera>());
 		SceneTools.Set(gameMenu, "statistic", SceneTools.New("Statistic", menu, typeof(Statistic)).GetComponent<Statistic>());
@@ -34,7 +34,7 @@ public static partial class GameScene
 		// inside it springs in at startup and is switched off for a run.
 		Transform startContent;
 		StartMenu startMenu = UiMenu<StartMenu>("StartMenu", menu, SlideUp, true, out startContent);
-		UiResettable(startMenu.gameObject, false);
+		UiResettable(startMenu.gameObject, false, "OnReset");
 		GameObject mainMenuObject = SceneTools.New("MainMenu", startContent, typeof(MainMenu), typeof(SpringPosition));
 		MainMenu mainMenu = mainMenuObject.GetComponent<MainMenu>();
 		mainMenuObject.transform.localPosition = new Vector3(0, -960, 0);
@@ -42,7 +42,7 @@ public static partial class GameScene
 		spring.eventReceiver = mainMenuObject;
 		spring.callWhenFinished = "OnStartupAppearanceComplete";
 		spring.enabled = false;
-		UiResettable(mainMenuObject, true);
+		UiResettable(mainMenuObject, true, "OnReset");
 		SceneTools.Set(gameMenu, "mainMenu", mainMenu);
 		SceneTools.Set(mainMenu, "gameMenu", gameMenu);
 		SceneTools.Set(mainMenu, "startMenu", startMenu);
@@ -85,11 +85,11 @@ public static partial class GameScene
 		SceneTools.Set(mainMenu, "backgroundPlayerPrefab", UiBackgroundPlayerPrefab(assets.transform));
 
 		BuildMainMenu(gameMenu, mainMenu, menu);
-		BuildHud(gameMenu, mainMenu, menu);
-		BuildGameplayDialogs(gameMenu, mainMenu, menu);
+		BuildHud(gameMenu, menu);
+		BuildGameplayDialogs(gameMenu, menu);
 		BuildStore(gameMenu, mainMenu, frogSelector, menu, ui, assets.transform);
-		BuildSettings(gameMenu, mainMenu, menu, ui, assets.transform);
-		BuildStatistics(gameMenu, mainMenu, menu, ui);
+		BuildSettings(gameMenu, mainMenu, menu, assets.transform);
+		BuildStatistics(gameMenu, mainMenu, menu);
 		BuildStoreDialogs(gameMenu, menu);
 		BuildEffects(gameMenu, mainMenu, menu, ui);
 	}
@@ -119,17 +119,17 @@ public static partial class GameScene
 
 		// The badge on the store button counts what the player can afford in the whole store.
 		PotentialPurchasesCounter counter = SceneTools.New("PotentialPurchases", menu, typeof(PotentialPurchasesCounter)).GetComponent<PotentialPurchasesCounter>();
-		UiResettable(counter.gameObject, false);
+		UiResettable(counter.gameObject, false, "OnReset");
 		SceneTools.Set(gameMenu, "potentialPurchasesCounter", counter);
 		SceneTools.Set(counter, "wholeStorePurchasesIcons", new PotentialPurchasesIcon[] { UiBadge(storeButton.transform) });
 
 		// Tapping the frog jumps too; it stays tappable in the play-services menu.
 		GameObject frogButton = UiMenuButton("FrogButton", menu, target, "OnJumpButtonClick", null);
-		SceneTools.Set(UiResettable(frogButton, true), "OnResetCallbackName", "");
+		UiResettable(frogButton, true, null);
 		SceneTools.Set(mainMenu, "frogButton", frogButton);
 
 		GameObject gameCenterMenu = SceneTools.New("GameCenterMenu", menu);
-		SceneTools.Set(UiResettable(gameCenterMenu, true), "OnResetCallbackName", "");
+		UiResettable(gameCenterMenu, true, null);
 		SceneTools.Set(mainMenu, "gameCenterMenu", gameCenterMenu);
 		SceneTools.Set(mainMenu, "gameCenterMenuTitleLabel", UiLabel("Title", gameCenterMenu.transform, ""));
 		SceneTools.Set(mainMenu, "gameCenterMenuTitleLabel_shadow", UiShadow("TitleShadow", gameCenterMenu.transform));
@@ -141,7 +141,7 @@ public static partial class GameScene
 
 	// Always-on bars (hats, coins), the in-run bars (score, distance, boost, magnet, pause) and the
 	// pause menu.
-	static void BuildHud(GameMenu gameMenu, MainMenu mainMenu, Transform menu)
+	static void BuildHud(GameMenu gameMenu, Transform menu)
 	{
 		GameObject target = gameMenu.gameObject;
 
@@ -187,7 +187,7 @@ public static partial class GameScene
 
 		Transform boostContent;
 		BoostEffect boost = UiMenu<BoostEffect>("BoostBar", menu, SlideRight, false, out boostContent);
-		UiResettable(boost.gameObject, false);
+		UiResettable(boost.gameObject, false, "OnReset");
 		SceneTools.Set(boost, "cachedTransform", boost.transform);
 		SceneTools.Set(boost, "shineTransform", UiSprite("Shine", boostContent, "boost_shine").transform);
 		UiSprite("Background", boostContent, "boost_bar_bg");
@@ -241,7 +241,7 @@ public static partial class GameScene
 	}
 
 	// The save-me offer, the hat purchase inside it, and the game-over dialog.
-	static void BuildGameplayDialogs(GameMenu gameMenu, MainMenu mainMenu, Transform menu)
+	static void BuildGameplayDialogs(GameMenu gameMenu, Transform menu)
 	{
 		GameObject target = gameMenu.gameObject;
 
@@ -265,7 +265,7 @@ public static partial class GameScene
 		SceneTools.Set(video, "m_collider", videoButton.GetComponent<BoxCollider>());
 		SceneTools.Set(gameMenu, "saveMeVideoButton", video);
 		continueObject.SetActiveRecursively(false);
-		SceneTools.Set(UiResettable(continueObject, true), "OnResetCallbackName", "");
+		UiResettable(continueObject, true, null);
 		SceneTools.Set(gameMenu, "continueObject", continueObject);
 
 		Transform hatsDialogContent;
@@ -333,7 +333,7 @@ public static partial class GameScene
 		SceneTools.Set(dialog, "shareBoard", shareBoard);
 		// Nothing in the code closes the dialog: the restart puts it back to hidden.
 		dialogObject.SetActiveRecursively(false);
-		SceneTools.Set(UiResettable(dialogObject, true), "OnResetCallbackName", "");
+		UiResettable(dialogObject, true, null);
 		SceneTools.Set(gameMenu, "gameOverDialog", dialog);
 	}
 
@@ -453,7 +453,7 @@ public static partial class GameScene
 		SceneTools.Set(clothing, "srollableBunchTransform", bunch.transform);
 		SceneTools.Set(clothing, "tweenPosition", bunchTween);
 
-		// Skins: the buttons go to the world's FrogSelector.
+		// Skins: the buttons go to the FrogSelector.
 		GameObject body = SceneTools.New("Body", bunch.transform, typeof(SubsectionsSwitch));
 		SubsectionsSwitch bodySwitch = body.GetComponent<SubsectionsSwitch>();
 		SceneTools.Set(bodySwitch, "frogSelector", frogSelector);
@@ -560,7 +560,7 @@ public static partial class GameScene
 
 	// Settings: volumes and mutes, control type and sensitivity, reset, tutorial, language,
 	// credits and version.
-	static void BuildSettings(GameMenu gameMenu, MainMenu mainMenu, Transform menu, Transform ui, Transform assets)
+	static void BuildSettings(GameMenu gameMenu, MainMenu mainMenu, Transform menu, Transform assets)
 	{
 		GameObject target = gameMenu.gameObject;
 		GameObject main = mainMenu.gameObject;
@@ -631,7 +631,7 @@ public static partial class GameScene
 
 	// Statistics: the history tab with the 24 statistic labels and the runs tab with the local
 	// best runs.
-	static void BuildStatistics(GameMenu gameMenu, MainMenu mainMenu, Transform menu, Transform ui)
+	static void BuildStatistics(GameMenu gameMenu, MainMenu mainMenu, Transform menu)
 	{
 		Transform content;
 		StatisticsMenu statistics = UiMenu<StatisticsMenu>("StatisticsMenu", menu, SlideLeft, false, out content);
@@ -774,7 +774,7 @@ public static partial class GameScene
 
 		GameObject tutorialObject = SceneTools.New("Tutorial", menu, typeof(TutorialController));
 		TutorialController tutorial = tutorialObject.GetComponent<TutorialController>();
-		UiResettable(tutorialObject, false);
+		UiResettable(tutorialObject, false, "OnReset");
 		Transform texts = SceneTools.New("Labels", tutorialObject.transform).transform;
 		GameObject sprites = SceneTools.New("Sprites", tutorialObject.transform);
 		SceneTools.Set(tutorial, "tutorialsLabelsRootTransform", texts);
@@ -806,7 +806,7 @@ public static partial class GameScene
 
 		GameObject dangerObject = SceneTools.New("DangerSign", menu, typeof(DangerSignController));
 		DangerSignController danger = dangerObject.GetComponent<DangerSignController>();
-		UiResettable(dangerObject, false);
+		UiResettable(dangerObject, false, "OnReset");
 		UISprite sign = UiSprite("Sign", dangerObject.transform, "danger_sign");
 		TweenScale signPulse = UiTween<TweenScale>(sign.gameObject, null, null);
 		signPulse.style = UITweener.Style.PingPong;
@@ -951,14 +951,13 @@ public static partial class GameScene
 		return tween;
 	}
 
-	// On restart the object gets its place (and active state, if asked) back and OnReset.
-	static ResettableObject UiResettable(GameObject go, bool resetActiveState)
+	// On restart the object gets its place (and its active state, if asked) back and the callback.
+	static void UiResettable(GameObject go, bool resetActiveState, string callback)
 	{
 		ResettableObject resettable = SceneTools.Add<ResettableObject>(go);
 		SceneTools.Set(resettable, "resetActiveState", resetActiveState);
 		SceneTools.Set(resettable, "OnResetCallbackTaget", go);
-		SceneTools.Set(resettable, "OnResetCallbackName", "OnReset");
-		return resettable;
+		SceneTools.Set(resettable, "OnResetCallbackName", callback);
 	}
 
 	static HatsValueCounter UiCounter(string name, Transform parent)

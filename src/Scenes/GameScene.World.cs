@@ -13,7 +13,6 @@ public static partial class GameScene
 	internal static Transform frogHeadBone;
 	internal static Transform additionalFrogHeadBone;
 	internal static FrogHeadGearController frogHeadGearController;
-	internal static FrogSelector frogSelector;
 	internal static GameObject frogInitialShadow;
 	internal static Drops drops;
 	internal static Camera mainCamera;
@@ -41,8 +40,8 @@ public static partial class GameScene
 	static void BuildWorld()
 	{
 		s_unitMesh = BoxMesh(Vector3.one);
+		// The prefab assets: templates built under one root, each with the active flag its clones get.
 		GameObject prefabs = SceneTools.New("Prefabs");
-		prefabs.active = false;
 		s_prefabs = prefabs.transform;
 
 		// The pools register in Awake, so they come first; the reset of the PoolManager object
@@ -56,6 +55,7 @@ public static partial class GameScene
 		BuildDecor();
 		BuildStartingArea();
 		BuildFrogs();
+		Engine.MakePrefab(prefabs);
 	}
 
 	// ---- services ----
@@ -315,7 +315,7 @@ public static partial class GameScene
 		// equal, so the renderer's z length is the same however the bounds are read.
 		GameObject riverbed = Prefab("RiverbedPrefab");
 		riverbed.transform.position = new Vector3(0f, -0.5f, 0f);
-		SceneTools.Add<MeshFilter>(riverbed).mesh = BoxMesh(new Vector3(12f, 10f, 10f));
+		SceneTools.Add<MeshFilter>(riverbed).mesh = BoxMesh(new Vector3(12f, 20f, 20f));
 		MeshRenderer riverbedRenderer = SceneTools.Add<MeshRenderer>(riverbed);
 		riverbedRenderer.sharedMaterial = Mat();
 		SceneTools.Add<Riverbed>(riverbed).mainRenderer = riverbedRenderer;
@@ -436,8 +436,9 @@ public static partial class GameScene
 		ResettableObject reset = Resettable(go, "OnReset");
 		SceneTools.Set(reset, "resetActiveState", false);
 		cameraTransition.m_cachedTransform = go.transform;
-		// The follow distance is that of CameraTransition's final pose behind the frog on the pad.
-		cameraFollow.distance_z = 5.1f;
+		// The camera trails the frog far enough that a frog fallen in can swim back to the platform
+		// it jumped from before it drifts into the bottom 15% of the view (Frog.Update).
+		cameraFollow.distance_z = 6.5f;
 
 		GameObject light = SceneTools.New("Directional Light", go.transform);
 		light.transform.localEulerAngles = new Vector3(30f, 0f, 0f);
@@ -588,22 +589,6 @@ public static partial class GameScene
 		additional.active = false;
 		shadow.gameObject.active = false;
 		frog.additionalFrog = additional;
-
-		// Skins by price, each a little faster: +0% for the free green one up to +20% for gold.
-		frogSelector = SceneTools.New("FrogSelector", null, typeof(FrogSelector)).GetComponent<FrogSelector>();
-		float[] speedCoefficients = { 1f, 1.02f, 1.04f, 1.06f, 1.2f, 1.1f, 1.12f, 1.14f, 1.18f, 1.16f, 1.08f };
-		FrogSelector.SkinDescriptor[] skins = new FrogSelector.SkinDescriptor[speedCoefficients.Length];
-		for (int i = 0; i < skins.Length; i++)
-		{
-			skins[i] = new FrogSelector.SkinDescriptor();
-			skins[i].material = Mat();
-			skins[i].speedCoefficient = speedCoefficients[i];
-		}
-		SceneTools.Set(frogSelector, "skinDescriptors", skins);
-		SceneTools.Set(frogSelector, "mainFrog", frogInMenu);
-		SceneTools.Set(frogSelector, "additionalFrog", additionalFrogInMenu);
-		frogInMenu.frogSelector = frogSelector;
-		additionalFrogInMenu.frogSelector = frogSelector;
 
 		cameraFollow.target = go.transform;
 		cameraTransition.targetTransform = go.transform;

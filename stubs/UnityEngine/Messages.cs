@@ -59,6 +59,21 @@ namespace UnityEngine
 			return handler;
 		}
 
+		// Among overloads of one name, the one whose parameter takes an argument of this type.
+		private static Handler FindOverload(Type type, string name, Type argType)
+		{
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			foreach (MethodInfo m in type.GetMethods(flags))
+			{
+				ParameterInfo[] ps = m.GetParameters();
+				if (m.Name == name && ps.Length == 1 && ps[0].ParameterType.IsAssignableFrom(argType))
+				{
+					return new Handler { Method = m, ParameterCount = 1, ParameterType = ps[0].ParameterType };
+				}
+			}
+			return null;
+		}
+
 		// Calls a message on one behaviour; exceptions are printed and swallowed, as the engine does.
 		internal static bool Call(MonoBehaviour target, string name, object arg, bool hasArg, out object result)
 		{
@@ -69,6 +84,10 @@ namespace UnityEngine
 				return false;
 			}
 			object[] args = s_noArgs;
+			if (h.ParameterCount == 1 && hasArg && arg != null && !h.ParameterType.IsInstanceOfType(arg))
+			{
+				h = FindOverload(target.GetType(), name, arg.GetType()) ?? h;
+			}
 			if (h.ParameterCount == 1)
 			{
 				if (!hasArg)

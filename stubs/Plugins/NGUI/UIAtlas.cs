@@ -3,8 +3,11 @@ using UnityEngine;
 
 public class UIAtlas : MonoBehaviour
 {
+	[SerializeField]
 	private UIAtlas m_replacement;
+	[SerializeField]
 	private float m_pixelSize = 1f;
+	[SerializeField]
 	private Material m_spriteMaterial;
 
 	public UIAtlas replacement

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -85,7 +86,9 @@ public class UICamera : MonoBehaviour
 			UILabel label = go.GetComponent<UILabel>();
 			if (label != null && label.enabled && label.text.Trim().Length > 0)
 			{
-				sb.Append(label.text.Replace("\r", "").Replace("\n", " / ")).Append('\n');
+				// Colour codes such as [00FF00] and [-] tint the text; they are not shown.
+				string text = Regex.Replace(label.text, @"\[([0-9A-Fa-f]{6}|-)\]", "");
+				sb.Append(text.Replace("\r", "").Replace("\n", " / ")).Append('\n');
 			}
 		}
 		foreach (Transform child in t)

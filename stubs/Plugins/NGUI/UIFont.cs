@@ -3,7 +3,9 @@ using UnityEngine;
 
 public class UIFont : MonoBehaviour
 {
+	[SerializeField]
 	private UIFont m_replacement;
+	[SerializeField]
 	private UIAtlas m_atlas;
 
 	public UIFont replacement

@@ -11,6 +11,7 @@ public class UILabel : UIWidget
 	}
 
 	private string m_text = "";
+	[SerializeField]
 	private UIFont m_font;
 	private Effect m_effectStyle = Effect.None;
 	private Color m_effectColor = Color.black;
