@@ -97,11 +97,11 @@ public class CoinsBar : SDAnimatedMenu
 			return;
 		}
 
-		// From the main menu the store opens without the section-change animation; from an open
-		// store it animates.
+		// From the main menu the store opens as from the store button, and the coins page is set
+		// without the section-change animation; from an open store it animates.
 		if ( gameMenu.mainMenuMode )
 		{
-			mainMenu.OpenStore();
+			mainMenu.SendMessage("OnStoreButtonClick");
 			gameMenu.sectionsChanging_animationMode = false;
 		}
 		else if ( gameMenu.storeMenu.active )
@@ -113,6 +113,12 @@ public class CoinsBar : SDAnimatedMenu
 		if ( !gameMenu.coinsTable.active )
 		{
 			gameMenu.OnSectionChange( this.gameObject );
+		}
+
+		// A store still closed is switched off whole again, so it opens on the coins page.
+		if ( !gameMenu.storeMenu.active )
+		{
+			gameMenu.storeMenu.SetActiveRecursively(false);
 		}
 	}
 

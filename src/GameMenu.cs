@@ -793,6 +793,8 @@ public class GameMenu : MonoSingleton<GameMenu>
 	{
 		backgroundPlayer.PlaySound(BackgroundPlayer.EType.MenuNavigate);
 		
+		StoreInterface.instance.OnHatCountChanged -= OnHatCountChangedInSaveMeDialog;
+		
 		StopContinueCountdown();
 		
 		Time.timeScale = 1;
@@ -806,7 +808,7 @@ public class GameMenu : MonoSingleton<GameMenu>
 		coinsBar.coinsValueLabel.text = TextFormatting.FormatBigIntValueToText(coins);
 						
 		// Subscribes only for the length of this purchase. The handler unsubscribes itself once
-		// the balance covers the required hats.
+		// the balance covers the required hats; No in the dialog unsubscribes it too.
 		StoreInterface.instance.OnHatCountChanged += OnHatCountChangedInSaveMeDialog;		
 		
 		if(buyingPack) 

@@ -54,13 +54,16 @@ public static partial class GameScene
 		SceneTools.Set(mainMenu, "storeMirror", storeMirror);
 		SceneTools.Set(mainMenu, "frogInitialShadow", frog.shadowTransform.gameObject);
 
-		// The skin carousel of the store swaps the two menu frogs; one skin descriptor per skin.
+		// The skin carousel of the store swaps the two menu frogs; one skin descriptor per skin. The
+		// speed bonus is graded by price: one percent a step up the price list, the gold skin +10%.
 		FrogSelector frogSelector = SceneTools.New("FrogSelector", menu, typeof(FrogSelector)).GetComponent<FrogSelector>();
 		FrogSelector.SkinDescriptor[] skins = new FrogSelector.SkinDescriptor[Enum.GetValues(typeof(Frog.ESkin)).Length];
+		float[] speeds = { 1f, 1.01f, 1.02f, 1.03f, 1.1f, 1.05f, 1.06f, 1.07f, 1.09f, 1.08f, 1.04f };
 		for (int i = 0; i < skins.Length; i++)
 		{
 			skins[i] = new FrogSelector.SkinDescriptor();
 			skins[i].material = SceneTools.Blank<Material>();
+			skins[i].speedCoefficient = speeds[i];
 		}
 		SceneTools.Set(frogSelector, "skinDescriptors", skins);
 		SceneTools.Set(frogSelector, "mainFrog", frogInMenu);
@@ -174,8 +177,9 @@ public static partial class GameScene
 		SceneTools.Set(gameMenu, "scoreValueLabel", UiLabel("ScoreValue", scoreContent, "0"));
 		GameObject multiplierIcon = UiSprite("MultiplierIcon", scoreContent, "icon_multiplier").gameObject;
 		SceneTools.Set(gameMenu, "multiplierIcon", multiplierIcon);
-		SceneTools.Set(gameMenu, "scoreMultiplierLabel", UiLabel("ScoreMultiplier", scoreContent, "x1"));
 		scoreBar.gameObject.SetActiveRecursively(false);
+		// Beside the bar, not in it: opening the bar would show "x1"; GameMenu shows it only above x1.
+		SceneTools.Set(gameMenu, "scoreMultiplierLabel", UiLabel("ScoreMultiplier", menu, "x1"));
 
 		Transform distContent;
 		SDAnimatedMenu distBar = UiMenu<SDAnimatedMenu>("DistanceBar", menu, SlideDown, false, out distContent);
@@ -310,7 +314,9 @@ public static partial class GameScene
 		input.eventReceiver = dialogObject;
 		input.functionName = "OnNameChanged";
 		SceneTools.Set(dialog, "playerNameInput", input);
-		SceneTools.Set(dialog, "playerNameLabel", UiLabel("Name", nameInput.transform, ""));
+		// The field shows its text in this label.
+		input.label = UiLabel("Name", nameInput.transform, "");
+		SceneTools.Set(dialog, "playerNameLabel", input.label);
 		UiButton("ClearNameButton", over, dialogObject, "OnClearNameClick", "Clear");
 
 		GameObject offer = UiButton("OfferButton", over, dialogObject, "OnPurchaseItemClicked", null);
@@ -331,6 +337,9 @@ public static partial class GameScene
 		UiShareButton("TwitterButton", shareBoard.transform, dialog, ShareButton.ShareType.Twitter);
 		UiShareButton("InstagramButton", shareBoard.transform, dialog, ShareButton.ShareType.Instagramm);
 		SceneTools.Set(dialog, "shareBoard", shareBoard);
+		// Show hides the share board; nothing in the code opens it: these buttons open and close it.
+		UiActivateButton("ShareBoardButton", over, shareBoard, true, "Share for coins");
+		UiActivateButton("CloseShareBoardButton", shareBoard.transform, shareBoard, false, "Close");
 		// Nothing in the code closes the dialog: the restart puts it back to hidden.
 		dialogObject.SetActiveRecursively(false);
 		UiResettable(dialogObject, true, null);
@@ -877,6 +886,17 @@ public static partial class GameScene
 		{
 			UiLabel("Label", button.transform, text);
 		}
+		return button;
+	}
+
+	// A button that switches the target, with its children, on or off.
+	static GameObject UiActivateButton(string name, Transform parent, GameObject target, bool state, string text)
+	{
+		GameObject button = SceneTools.New(name, parent, typeof(BoxCollider), typeof(UIButtonActivate));
+		UIButtonActivate activate = button.GetComponent<UIButtonActivate>();
+		activate.target = target;
+		activate.state = state;
+		UiLabel("Label", button.transform, text);
 		return button;
 	}
 

@@ -576,7 +576,8 @@ public static partial class GameScene
 		SceneTools.Set(frog, "rightLegTransform", bones[3]);
 		SceneTools.Set(frog, "crocHeadBone001Transfrom", s_crocodileHead);
 		GameObject legs = SceneTools.New("Legs", go.transform);
-		Box(legs, new Vector3(0f, -0.3f, 0f), new Vector3(0.8f, 0.6f, 0.8f), true);
+		// A swimming frog floats at y -0.3: the legs reach up to the platforms at the water line.
+		Box(legs, Vector3.zero, new Vector3(0.8f, 0.6f, 0.8f), true);
 		frog.legs = SceneTools.Add<Legs>(legs);
 		GameObject eated = SceneTools.New("Eated Particles", go.transform, typeof(ParticleSystem));
 		SceneTools.Set(frog, "eatedParticleSystem", eated.GetComponent<ParticleSystem>());

@@ -576,6 +576,22 @@ namespace UnityEngine
 		{
 			s_invokes.Clear();
 			s_coroutines.Clear();
+			// The program ends: every behaviour is disabled, then destroyed, as at quit.
+			foreach (MonoBehaviour mb in s_behaviours.ToArray())
+			{
+				if (mb.m_live && !mb.m_destroyed)
+				{
+					mb.m_live = false;
+					Messages.Call(mb, "OnDisable");
+				}
+			}
+			foreach (MonoBehaviour mb in s_behaviours.ToArray())
+			{
+				if (mb.m_awoken && !mb.m_destroyed)
+				{
+					Messages.Call(mb, "OnDestroy");
+				}
+			}
 			foreach (Component c in s_components)
 			{
 				c.m_destroyed = true;

@@ -60,22 +60,22 @@ namespace UnityEngine
 			}
 		}
 
+		// Children before their parent, as the engine does: an OnEnable finds its children already switched.
 		public void SetActiveRecursively(bool state)
 		{
-			SetActiveOwn(state);
 			Transform t = m_transform;
-			if (t == null)
+			if (t != null)
 			{
-				return;
-			}
-			Transform[] children = t.m_children.ToArray();
-			foreach (Transform child in children)
-			{
-				if (!IsNull(child))
+				Transform[] children = t.m_children.ToArray();
+				foreach (Transform child in children)
 				{
-					child.gameObject.SetActiveRecursively(state);
+					if (!IsNull(child))
+					{
+						child.gameObject.SetActiveRecursively(state);
+					}
 				}
 			}
+			SetActiveOwn(state);
 		}
 
 		private void SetActiveOwn(bool value)

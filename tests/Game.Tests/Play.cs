@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,7 +19,19 @@ public abstract class Play : IDisposable
 		Directory.CreateDirectory(prefsDir);
 		Environment.SetEnvironmentVariable("FROG_PREFS_DIR", prefsDir);
 		Engine.Reset();
+		NewProcess();
 		UnityEngine.Random.seed = 7;
+	}
+
+	/// <summary>
+	/// The statics that live for a whole program run start over, as in a new process.
+	/// </summary>
+	private static void NewProcess()
+	{
+		const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
+		typeof(VungleAdListener).GetField("_instanceFound", flags).SetValue(null, false);
+		typeof(FlurryAnalyticsListener).GetField("_instanceFound", flags).SetValue(null, false);
+		typeof(GameCenter).GetField("s_instance", flags).SetValue(null, null);
 	}
 
 	public void Dispose()

@@ -10,6 +10,9 @@ using UnityEngine.SocialPlatforms;
 /// achievement progress and scores (the best per leaderboard) are kept in memory for the life of the
 /// process, shared by every GPGSocial instance (the game makes a new one on each initialization).
 /// Callbacks run at once. Reports while signed out answer false and keep nothing.
+///
+/// Test hook: Clear() signs the player out and forgets the achievements and scores, as a fresh
+/// process would.
 /// </summary>
 public class GPGSocial : ISocialPlatform
 {
@@ -39,6 +42,16 @@ public class GPGSocial : ISocialPlatform
 		{
 			return s_authenticated;
 		}
+	}
+
+	/// <summary>
+	/// For tests: back to a signed-out player with no achievements and no scores.
+	/// </summary>
+	public static void Clear()
+	{
+		s_authenticated = false;
+		s_achievements.Clear();
+		s_scores.Clear();
 	}
 
 	internal static void SignIn()

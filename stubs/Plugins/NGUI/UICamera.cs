@@ -63,21 +63,22 @@ public class UICamera : MonoBehaviour
 		return true;
 	}
 
-	// One line per visible label (its text) and per visible button ([its name]), in hierarchy order under each UIRoot.
+	// One line per visible label (its text) and per visible button ([its name]) on the screen, in hierarchy order under each UIRoot.
 	public static string DescribeScreen()
 	{
 		StringBuilder sb = new StringBuilder();
 		foreach (UIRoot root in UIRoot.list)
 		{
-			Describe(root.transform, sb);
+			UICamera[] cameras = root.GetComponentsInChildren<UICamera>(true);
+			Describe(root.transform, sb, root, cameras.Length > 0 ? cameras[0].transform : null);
 		}
 		return sb.ToString();
 	}
 
-	private static void Describe(Transform t, StringBuilder sb)
+	private static void Describe(Transform t, StringBuilder sb, UIRoot root, Transform eye)
 	{
 		GameObject go = t.gameObject;
-		if (go.active && PanelActive(t))
+		if (go.active && PanelActive(t) && OnScreen(t, root, eye))
 		{
 			if (IsButton(go))
 			{
@@ -93,8 +94,22 @@ public class UICamera : MonoBehaviour
 		}
 		foreach (Transform child in t)
 		{
-			Describe(child, sb);
+			Describe(child, sb, root, eye);
 		}
+	}
+
+	// The object lies within the screen its root's UI camera sees: activeHeight units high, as wide as the
+	// screen's aspect gives, centred on the camera (edges included). Without a UI camera it always does.
+	private static bool OnScreen(Transform t, UIRoot root, Transform eye)
+	{
+		if (eye == null)
+		{
+			return true;
+		}
+		Vector3 p = root.transform.InverseTransformPoint(t.position) - root.transform.InverseTransformPoint(eye.position);
+		float halfHeight = root.activeHeight * 0.5f + 0.5f;
+		float halfWidth = root.activeHeight * 0.5f * Screen.width / Screen.height + 0.5f;
+		return Mathf.Abs(p.x) <= halfWidth && Mathf.Abs(p.y) <= halfHeight;
 	}
 
 	// The object's nearest UIPanel (on it or above it) is on an active object, or there is none.

@@ -15,6 +15,9 @@ namespace U3DXT.iOS.Data
 	///
 	/// Test hook: SimulateChangeFromOtherDevice(key, value) writes a value as another device of the
 	/// same account would, then raises ValuesChangedExternally (reason ServerChange).
+	/// SimulateAccountChange() raises AccountChanged, as signing in to another account would.
+	/// ClearSubscribers() drops the handlers left by an earlier test's objects, which the engine's
+	/// Reset destroys without OnDestroy.
 	/// </summary>
 	public static class iCloudPrefs
 	{
@@ -72,6 +75,27 @@ namespace U3DXT.iOS.Data
 				iCloudPrefsChange change = new iCloudPrefsChange(key, oldValue, value);
 				handlers(null, new iCloudPrefsChangedEventArgs(NSUbiquitousKeyValueStoreChangeReasonValues.ServerChange, new iCloudPrefsChange[] { change }));
 			}
+		}
+
+		/// <summary>
+		/// For tests: the device signs in to another account; this device hears of it.
+		/// </summary>
+		public static void SimulateAccountChange()
+		{
+			EventHandler<EventArgs> handlers = AccountChanged;
+			if (handlers != null)
+			{
+				handlers(null, EventArgs.Empty);
+			}
+		}
+
+		/// <summary>
+		/// For tests: forgets every handler of AccountChanged and ValuesChangedExternally.
+		/// </summary>
+		public static void ClearSubscribers()
+		{
+			AccountChanged = null;
+			ValuesChangedExternally = null;
 		}
 
 		private static string FilePath

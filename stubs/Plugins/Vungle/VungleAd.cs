@@ -1,4 +1,4 @@
-// Stands in for the Vungle video-ad plug-in: a video is always available and plays to the end as watched.
+// Stands in for the Vungle video-ad plug-in: a video is available (unless a test says none) and plays to the end as watched.
 using System;
 using UnityEngine;
 
@@ -13,6 +13,12 @@ public class VungleAd
 	/// The length reported to OnAdViewed, watched in full.
 	/// </summary>
 	public const double VIDEO_SECONDS = 15.0;
+
+	/// <summary>
+	/// For tests only (off by default; no game code nor host sets it): while true, the service has no
+	/// video to show.
+	/// </summary>
+	public static bool TestNoVideo;
 
 	private static VungleAd s_instance;
 
@@ -31,7 +37,7 @@ public class VungleAd
 
 	public bool IsVideoAvailable()
 	{
-		return true;
+		return !TestNoVideo;
 	}
 
 	/// <summary>
