@@ -253,6 +253,7 @@ public class GameOverTests : Game
 		Assert.DoesNotContain("Not enough coins", Screen());
 
 		StoreInventory.GiveItem(StoreAssets.COIN_CURRENCY_ITEM_ID, 300);
+		Engine.Frame();
 		Click("BuyHatButton");
 		Wait(1);
 		Assert.Contains("Buy this item?", Screen());
@@ -271,6 +272,7 @@ public class GameOverTests : Game
 		Wait(1);
 		Assert.Contains("You need: 2", Screen());
 		StoreInventory.GiveItem(StoreAssets.COIN_CURRENCY_ITEM_ID, 200);
+		Engine.Frame();
 		Click("BuyHatButton");
 		Wait(1);
 		Click("ConfirmButton");
@@ -377,6 +379,7 @@ public class GameOverTests : Game
 		Wait(1);
 		int coins = Coins();
 		StoreInventory.GiveItem(StoreAssets.COIN_CURRENCY_ITEM_ID, 300);
+		Engine.Frame();
 		Click("OfferButton");
 		Wait(1);
 		Assert.Contains("Buy this item?", Screen());

@@ -24,6 +24,8 @@ public class ServicesTests : Game
 		GPGSocial.Clear();
 		iCloudPrefs.ClearSubscribers();
 		ResetAchievementSession();
+		// Pools register by name in a static list that only the pool manager's OnDestroy clears.
+		PoolManager.poolCollections.Clear();
 	}
 
 	[Fact]
@@ -54,8 +56,7 @@ public class ServicesTests : Game
 		Assert.True(PlayUntil(() => PlayerPrefs.GetInt("TutorialSeen", 0) == 1, 10, true));
 
 		// The next launch plays the ordinary track: no hint at all.
-		Engine.Reset();
-		Start();
+		Relaunch();
 		Click("JumpButton");
 		Assert.False(PlayUntil(() => Screen().Contains(TILT_HINT) || Screen().Contains(BOOST_HINT), 12, true));
 		Assert.True(Frog.Instance.transform.position.z > 30);
@@ -381,6 +382,7 @@ public class ServicesTests : Game
 	private void Relaunch()
 	{
 		Engine.Reset();
+		PoolManager.poolCollections.Clear();
 		Start();
 	}
 

@@ -5,9 +5,9 @@ using UnityEngine;
 namespace Soomla
 {
 	/// <summary>
-	/// The store's events. Balance and purchase events of virtual (coin) purchases are raised at once,
-	/// inside the call that caused them; market (billing) answers come on a later frame (see
-	/// StoreController). A handler that throws is reported with Debug.LogException and the other handlers
+	/// The store's events. Balances change at once, inside the call that changed them, but the store
+	/// delivers its events as messages: balance and purchase events come on the next frame, market
+	/// (billing) answers on a later one (see StoreController). A handler that throws is reported with Debug.LogException and the other handlers
 	/// still run, as the store delivers each event as its own message.
 	/// </summary>
 	public static class Events
@@ -76,6 +76,11 @@ namespace Soomla
 			{
 				return;
 			}
+			MarketAnswers.Schedule(1, () => RaiseNow(handlers, item, balance, amountAdded));
+		}
+
+		private static void RaiseNow<T>(Action<T, int, int> handlers, T item, int balance, int amountAdded)
+		{
 			foreach (Action<T, int, int> handler in handlers.GetInvocationList())
 			{
 				try

@@ -66,7 +66,7 @@ namespace Soomla
 					payment.Take(withItem.Amount);
 				}
 				item.Give(1);
-				Events.Raise(Events.OnItemPurchased, item);
+				MarketAnswers.Schedule(1, () => Events.Raise(Events.OnItemPurchased, item));
 				return;
 			}
 
