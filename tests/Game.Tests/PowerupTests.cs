@@ -12,13 +12,15 @@ using Xunit;
 public class PowerupTests : Game
 {
 	// Starts a run with the tutorial seen, so that a death is a real one.
-	void BeginRun()
+	void BeginRun(Action beforeJump = null)
 	{
-		// The pools' static registry outlives Engine.Reset (no OnDestroy there); the scene registers afresh.
-		PoolManager.poolCollections.Clear();
 		PlayerPrefs.SetInt("TutorialSeen", 1);
 		PlayerPrefs.Save();
 		Start();
+		if (beforeJump != null)
+		{
+			beforeJump();
+		}
 		Click("JumpButton");
 	}
 
@@ -72,7 +74,8 @@ public class PowerupTests : Game
 	// An obstacle spawned at pos is a log once 22 units have passed since the last one, 30% of the time.
 	static WoodObstacle LogAt(Vector3 pos)
 	{
-		for (int i = 0; i < 50 && SpawningElements.Instance.GetActiveWoodObstaclesList().Count == 0; i++)
+		int before = SpawningElements.Instance.GetActiveWoodObstaclesList().Count;
+		for (int i = 0; i < 50 && SpawningElements.Instance.GetActiveWoodObstaclesList().Count == before; i++)
 		{
 			Platform croc = SpawningElements.Instance.SpawnPlatform(Platform.Type.SmallCroc, pos);
 			if (croc != null)
@@ -80,7 +83,7 @@ public class PowerupTests : Game
 				Pool.DespawnOrDelete(croc.gameObject);
 			}
 		}
-		return SpawningElements.Instance.GetActiveWoodObstaclesList().Single().GetComponent<WoodObstacle>();
+		return SpawningElements.Instance.GetActiveWoodObstaclesList().Last().GetComponent<WoodObstacle>();
 	}
 
 	static void Swipe(bool up)
@@ -140,6 +143,7 @@ public class PowerupTests : Game
 		PowerupAhead(Powerup.Type.Trampoline);
 		Wait(0.1f);
 
+		// Trampoline speed (7, 19.6) times the upgrade coefficient at level 0 (0.8).
 		Assert.Equal(15.7f, Frog.rigidbody.velocity.z, 1);
 		Assert.Equal(60, ShownSpeedRays());
 		Assert.Equal(1, GameMenu.Instance.statistic.trampolineJumps);
@@ -171,17 +175,18 @@ public class PowerupTests : Game
 	[Fact]
 	public void ADuckCarriesTheFrogLongerWithTheFlyingUpgradeThenFliesOff()
 	{
-		PoolManager.poolCollections.Clear();
-		PlayerPrefs.SetInt("TutorialSeen", 1);
-		PlayerPrefs.Save();
-		Start();
-		StoreInventory.GiveItem(StoreAssets.COIN_CURRENCY_ITEM_ID, 7100);
-		for (int level = 0; level < 6; level++)
+		BeginRun(() =>
 		{
-			StoreInterface.instance.PurchaseNextUpgrade(StoreAssets.EVirtualUpgradableItems.Flying);
-		}
-		Assert.Equal(6, StoreInterface.instance.GetCurrentUpgradeLevel(StoreAssets.EVirtualUpgradableItems.Flying));
-		Click("JumpButton");
+			// The store's events arrive on the next frame.
+			StoreInventory.GiveItem(StoreAssets.COIN_CURRENCY_ITEM_ID, 7100);
+			Engine.Frame();
+			for (int level = 0; level < 6; level++)
+			{
+				StoreInterface.instance.PurchaseNextUpgrade(StoreAssets.EVirtualUpgradableItems.Flying);
+				Engine.Frame();
+			}
+			Assert.Equal(6, StoreInterface.instance.GetCurrentUpgradeLevel(StoreAssets.EVirtualUpgradableItems.Flying));
+		});
 
 		Powerup duck = PowerupAhead(Powerup.Type.Duck);
 		Wait(0.1f);
@@ -464,7 +469,6 @@ public class PowerupTests : Game
 	[Fact]
 	public void TheBigCrocodileChasesAtTheStartAndSinksTheStartingLilypad()
 	{
-		PoolManager.poolCollections.Clear();
 		Start();
 		Transform crocodile = Find<Crocodile>().transform;
 		Transform pad = Find<StartingLilypad>().transform;

@@ -10,13 +10,6 @@ using Xunit;
 /// </summary>
 public class RunTests : Game
 {
-	public RunTests()
-	{
-		// Engine.Reset drops the last test's scene without OnDestroy, where PoolManager empties
-		// its static registry; the new scene's pools register again.
-		PoolManager.poolCollections.Clear();
-	}
-
 	static Frog TheFrog
 	{
 		get { return Frog.Instance; }

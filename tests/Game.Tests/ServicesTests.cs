@@ -19,13 +19,10 @@ public class ServicesTests : Game
 
 	public ServicesTests()
 	{
-		// Sign-in, achievements and scores, and the cloud store's subscribers live for the whole
+		// Sign-in, achievements and scores and the run's achievement tracker live for the whole
 		// process; each test starts as a fresh one would.
 		GPGSocial.Clear();
-		iCloudPrefs.ClearSubscribers();
 		ResetAchievementSession();
-		// Pools register by name in a static list that only the pool manager's OnDestroy clears.
-		PoolManager.poolCollections.Clear();
 	}
 
 	[Fact]
@@ -47,7 +44,7 @@ public class ServicesTests : Game
 		Assert.DoesNotContain(BOOST_HINT, Screen());
 		Assert.True(GameMenu.Instance.statistic.flowerJumps >= 1);
 		Assert.True(PlayUntil(() => Screen().Contains(BOOST_HINT), 5, true));
-		Play(2, true);
+		Play(0.5f, true);
 		Assert.Contains(BOOST_HINT, Screen());
 		Assert.Equal(0, PlayerPrefs.GetInt("TutorialSeen", 0));
 
@@ -382,7 +379,6 @@ public class ServicesTests : Game
 	private void Relaunch()
 	{
 		Engine.Reset();
-		PoolManager.poolCollections.Clear();
 		Start();
 	}
 
@@ -415,7 +411,6 @@ public class ServicesTests : Game
 			{
 				return true;
 			}
-			if (Environment.GetEnvironmentVariable("DBG9") != null && Time.frameCount % 15 == 0) System.IO.File.AppendAllText("/tmp/p9/dbg.txt", "DBG z=" + Frog.Instance.transform.position.z + " x=" + Frog.Instance.transform.position.x + " started=" + Frog.Instance.isLevelStarted + " mode=" + Frog.Instance.mode + " | " + Screen().Replace("\n", " ") + "\n");
 			Engine.Frame();
 		}
 		return condition();

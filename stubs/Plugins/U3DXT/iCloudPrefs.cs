@@ -16,8 +16,6 @@ namespace U3DXT.iOS.Data
 	/// Test hook: SimulateChangeFromOtherDevice(key, value) writes a value as another device of the
 	/// same account would, then raises ValuesChangedExternally (reason ServerChange).
 	/// SimulateAccountChange() raises AccountChanged, as signing in to another account would.
-	/// ClearSubscribers() drops the handlers left by an earlier test's objects, which the engine's
-	/// Reset destroys without OnDestroy.
 	/// </summary>
 	public static class iCloudPrefs
 	{
@@ -87,15 +85,6 @@ namespace U3DXT.iOS.Data
 			{
 				handlers(null, EventArgs.Empty);
 			}
-		}
-
-		/// <summary>
-		/// For tests: forgets every handler of AccountChanged and ValuesChangedExternally.
-		/// </summary>
-		public static void ClearSubscribers()
-		{
-			AccountChanged = null;
-			ValuesChangedExternally = null;
 		}
 
 		private static string FilePath
