@@ -10,6 +10,11 @@ public static class Program
 	{
 		Scenes.Register();
 		Application.LoadLevel("LoadingScene");
+		// Until the game scene is loaded and its objects have started, as before the first input on a device.
+		while (Application.loadedLevelName != "GameScene")
+		{
+			Engine.Frame();
+		}
 		Engine.Frame();
 		string line;
 		while ((line = Console.ReadLine()) != null)

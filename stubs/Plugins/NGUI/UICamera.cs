@@ -63,7 +63,7 @@ public class UICamera : MonoBehaviour
 		return true;
 	}
 
-	// One line per visible label (its text) and per visible button ([its name]) on the screen, in hierarchy order under each UIRoot.
+	// One line per visible label (its text) and per visible button or slider ([its name]) on the screen, in hierarchy order under each UIRoot.
 	public static string DescribeScreen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -157,7 +157,8 @@ public class UICamera : MonoBehaviour
 		has = false;
 		for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 		{
-			if (t.GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null)
+			if (t.GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null
+				|| t == typeof(UISlider))
 			{
 				has = true;
 				break;

@@ -30,6 +30,22 @@ namespace Soomla
 		internal abstract void Give(int amount);
 
 		internal abstract void Take(int amount);
+
+		/// <summary>
+		/// A pack's contents: gives (or, negative, takes) amount of the item itemId.
+		/// </summary>
+		protected static void ChangeContents(string itemId, int amount)
+		{
+			VirtualItem item = StoreInfo.GetItemByItemId(itemId);
+			if (item != null && amount >= 0)
+			{
+				item.Give(amount);
+			}
+			else if (item != null)
+			{
+				item.Take(-amount);
+			}
+		}
 	}
 
 	/// <summary>
@@ -100,20 +116,12 @@ namespace Soomla
 
 		internal override void Give(int amount)
 		{
-			VirtualItem currency = StoreInfo.GetItemByItemId(m_currencyItemId);
-			if (currency != null)
-			{
-				currency.Give(CurrencyAmount * amount);
-			}
+			ChangeContents(m_currencyItemId, CurrencyAmount * amount);
 		}
 
 		internal override void Take(int amount)
 		{
-			VirtualItem currency = StoreInfo.GetItemByItemId(m_currencyItemId);
-			if (currency != null)
-			{
-				currency.Take(CurrencyAmount * amount);
-			}
+			ChangeContents(m_currencyItemId, -CurrencyAmount * amount);
 		}
 	}
 
@@ -254,20 +262,12 @@ namespace Soomla
 
 		internal override void Give(int amount)
 		{
-			VirtualItem good = StoreInfo.GetItemByItemId(m_goodItemId);
-			if (good != null)
-			{
-				good.Give(GoodAmount * amount);
-			}
+			ChangeContents(m_goodItemId, GoodAmount * amount);
 		}
 
 		internal override void Take(int amount)
 		{
-			VirtualItem good = StoreInfo.GetItemByItemId(m_goodItemId);
-			if (good != null)
-			{
-				good.Take(GoodAmount * amount);
-			}
+			ChangeContents(m_goodItemId, -GoodAmount * amount);
 		}
 	}
 
