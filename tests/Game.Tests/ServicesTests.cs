@@ -17,14 +17,6 @@ public class ServicesTests : Game
 	private const string TOUCH_HINT = "Touch the screen where the frog should go";
 	private const string BOOST_HINT = "Swipe up to boost";
 
-	public ServicesTests()
-	{
-		// Sign-in, achievements and scores and the run's achievement tracker live for the whole
-		// process; each test starts as a fresh one would.
-		GPGSocial.Clear();
-		ResetAchievementSession();
-	}
-
 	[Fact]
 	public void TheTutorialTeachesSteeringPowerupsAndBoostOnceAndIsNotShownAgain()
 	{
@@ -380,19 +372,6 @@ public class ServicesTests : Game
 	{
 		Engine.Reset();
 		Start();
-	}
-
-	/// <summary>
-	/// A new app session for the achievement tracker, which the game keeps for the life of the
-	/// process.
-	/// </summary>
-	private static void ResetAchievementSession()
-	{
-		IngameAchievementState fresh = (IngameAchievementState)Activator.CreateInstance(typeof(IngameAchievementState), true);
-		foreach (var field in typeof(IngameAchievementState).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
-		{
-			field.SetValue(IngameAchievementState.Instance, field.GetValue(fresh));
-		}
 	}
 
 	/// <summary>

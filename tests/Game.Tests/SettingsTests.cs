@@ -24,7 +24,7 @@ public class SettingsTests : Game
 		Start();
 
 		Click("JumpButton");
-		Wait(8);
+		Wait(4);
 		Click("PauseButton");
 		Wait(1);
 		Click("HomeButton");
