@@ -108,8 +108,9 @@ namespace UnityEngine
 			}
 		}
 
-		// Fields the engine would serialize: for the engine's own types every field below Component not marked
-		// [NonSerialized]; for script types the public ones not [NonSerialized] and the others with [SerializeField].
+		// Fields the engine would serialize, of a component or of a plain class or struct it holds: for the engine's
+		// own types every field (below Component) not marked [NonSerialized]; for script types the public ones not
+		// [NonSerialized] and the others with [SerializeField].
 		private static FieldInfo[] SerializedFields(Type type)
 		{
 			FieldInfo[] cached;
@@ -119,7 +120,7 @@ namespace UnityEngine
 			}
 			List<FieldInfo> list = new List<FieldInfo>();
 			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-			for (Type t = type; t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+			for (Type t = type; t != null && t != typeof(Component) && t != typeof(Object) && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
 			{
 				bool engineType = t.Assembly == s_engineAssembly;
 				foreach (FieldInfo f in t.GetFields(flags))
@@ -220,7 +221,7 @@ namespace UnityEngine
 			}
 			// A plain serializable class or struct: copied by value, field by field.
 			object clone = t.IsValueType ? Activator.CreateInstance(t) : Activator.CreateInstance(t, true);
-			foreach (FieldInfo f in PlainFields(t))
+			foreach (FieldInfo f in SerializedFields(t))
 			{
 				f.SetValue(clone, CopyValue(f.GetValue(value), map));
 			}
@@ -229,7 +230,7 @@ namespace UnityEngine
 
 		private static bool HasObjectFields(Type t)
 		{
-			foreach (FieldInfo f in PlainFields(t))
+			foreach (FieldInfo f in SerializedFields(t))
 			{
 				if (!f.FieldType.IsPrimitive && !f.FieldType.IsEnum)
 				{
@@ -237,40 +238,6 @@ namespace UnityEngine
 				}
 			}
 			return false;
-		}
-
-		private static FieldInfo[] PlainFields(Type type)
-		{
-			FieldInfo[] cached;
-			if (s_fieldCache.TryGetValue(type, out cached))
-			{
-				return cached;
-			}
-			List<FieldInfo> list = new List<FieldInfo>();
-			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-			bool engineType = type.Assembly == s_engineAssembly;
-			for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
-			{
-				foreach (FieldInfo f in t.GetFields(flags))
-				{
-					if (f.IsNotSerialized || f.IsLiteral)
-					{
-						continue;
-					}
-					if (!engineType && !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
-					{
-						continue;
-					}
-					if (!engineType && !IsSerializableType(f.FieldType))
-					{
-						continue;
-					}
-					list.Add(f);
-				}
-			}
-			cached = list.ToArray();
-			s_fieldCache[type] = cached;
-			return cached;
 		}
 	}
 }
