@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +30,40 @@ public abstract class Game : Play
 	protected static void Wait(float seconds)
 	{
 		Engine.Run(seconds);
+	}
+
+	// A restart of the program: everything goes, the saved data stays.
+	protected void Relaunch()
+	{
+		Engine.Reset();
+		Start();
+	}
+
+	// A swipe on the game area, as the host's swipe command makes it.
+	protected static void Swipe(bool up)
+	{
+		string name = Find<SwipeRecognizer>().gameObject.name;
+		UICamera.Press(name, true);
+		UICamera.Drag(name, new Vector2(0, up ? 40 : -40));
+		UICamera.Press(name, false);
+		Engine.Frame();
+	}
+
+	// What the game and the stand-ins print while action runs.
+	protected static string Printed(Action action)
+	{
+		TextWriter stdout = Console.Out;
+		StringWriter printed = new StringWriter();
+		Console.SetOut(printed);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(stdout);
+		}
+		return printed.ToString();
 	}
 
 	protected static T Find<T>() where T : Component

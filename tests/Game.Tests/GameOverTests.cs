@@ -73,22 +73,6 @@ public class GameOverTests : Game
 		return GameObject.Find("GameOverDialog").transform.Find(path).GetComponent<UILabel>();
 	}
 
-	private static string Printed(Action action)
-	{
-		TextWriter old = Console.Out;
-		StringWriter text = new StringWriter();
-		Console.SetOut(text);
-		try
-		{
-			action();
-		}
-		finally
-		{
-			Console.SetOut(old);
-		}
-		return text.ToString();
-	}
-
 	private static UILabel Label(string parent, string name)
 	{
 		return GameObject.Find(parent).GetComponentsInChildren<UILabel>().First(l => l.gameObject.name == name);

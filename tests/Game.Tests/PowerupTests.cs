@@ -86,14 +86,6 @@ public class PowerupTests : Game
 		return SpawningElements.Instance.GetActiveWoodObstaclesList().Last().GetComponent<WoodObstacle>();
 	}
 
-	static void Swipe(bool up)
-	{
-		UICamera.Press("SwipeArea", true);
-		UICamera.Drag("SwipeArea", new Vector2(0, up ? 40 : -40));
-		UICamera.Press("SwipeArea", false);
-		Engine.Frame();
-	}
-
 	// Flying up away from the frog, or already back in its pool once out of view.
 	static bool FlewOff(Powerup carrier)
 	{

@@ -40,7 +40,7 @@ public class ServicesTests : Game
 		Assert.Contains(BOOST_HINT, Screen());
 		Assert.Equal(0, PlayerPrefs.GetInt("TutorialSeen", 0));
 
-		Swipe(40);
+		Swipe(true);
 		Assert.True(PlayUntil(() => !Screen().Contains(BOOST_HINT), 3, true));
 		Assert.True(PlayUntil(() => PlayerPrefs.GetInt("TutorialSeen", 0) == 1, 10, true));
 
@@ -151,7 +151,7 @@ public class ServicesTests : Game
 		// Boost through the gap, then let the frog fall: the game over adds a game, play time and
 		// the coins of the run.
 		Assert.True(PlayUntil(() => Screen().Contains(BOOST_HINT), 10, true));
-		Swipe(40);
+		Swipe(true);
 		Assert.True(PlayUntil(() => TutorialState.TutorialSeen, 10, true));
 		Assert.Equal(0, Progress("PLAY_10_TIMES"));
 		Assert.True(PlayUntil(() => Screen().Contains("Game over"), 40, false));
@@ -368,12 +368,6 @@ public class ServicesTests : Game
 
 	// ---- helpers ----
 
-	private void Relaunch()
-	{
-		Engine.Reset();
-		Start();
-	}
-
 	/// <summary>
 	/// Runs frames until the condition holds (true) or the time is up (false), tilting toward the
 	/// next lily pad when asked.
@@ -411,31 +405,6 @@ public class ServicesTests : Game
 			.FirstOrDefault();
 		float dx = next == null ? 0 : next.transform.position.x - frog.position.x;
 		Input.acceleration = new Vector3(0, -Mathf.Clamp(3 * dx, -1, 1), 0);
-	}
-
-	private static void Swipe(float dy)
-	{
-		string name = Find<SwipeRecognizer>().gameObject.name;
-		UICamera.Press(name, true);
-		UICamera.Drag(name, new Vector2(0, dy));
-		UICamera.Press(name, false);
-		Engine.Frame();
-	}
-
-	private static string Printed(Action play)
-	{
-		TextWriter stdout = Console.Out;
-		StringWriter printed = new StringWriter();
-		Console.SetOut(printed);
-		try
-		{
-			play();
-		}
-		finally
-		{
-			Console.SetOut(stdout);
-		}
-		return printed.ToString();
 	}
 
 	private static int Count(string text, string part)

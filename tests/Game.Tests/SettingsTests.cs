@@ -102,7 +102,7 @@ public class SettingsTests : Game
 		Click("BackButton");
 		Wait(1);
 
-		Restart();
+		Relaunch();
 		GameMenu gameMenu = Find<GameMenu>();
 		Assert.Equal(0.5f, gameMenu.soundSlider.sliderValue, 3);
 		Assert.Equal(0.75f, gameMenu.musicSlider.sliderValue, 3);
@@ -127,7 +127,7 @@ public class SettingsTests : Game
 		Click("BackButton");
 		Wait(1);
 
-		Restart();
+		Relaunch();
 		gameMenu = Find<GameMenu>();
 		Assert.Equal(0f, gameMenu.backgroundPlayer.GetSoundVolume());
 		Assert.Equal(0f, gameMenu.backgroundPlayer.GetMusicVolume());
@@ -156,7 +156,7 @@ public class SettingsTests : Game
 		Wait(1);
 		Assert.Equal(20f, PlayerPrefs.GetFloat("ControlCoefVelX"), 2);
 
-		Restart();
+		Relaunch();
 		Click("JumpButton");
 		Wait(4);
 		Input.acceleration = new Vector3(0, -0.1f, 0);
@@ -181,13 +181,13 @@ public class SettingsTests : Game
 		Wait(1);
 		Assert.Equal(0, PlayerPrefs.GetInt("ControlMode"));
 
-		Restart();
+		Relaunch();
 		Click("JumpButton");
 		Wait(4);
 		Assert.False(Frog.Instance.controlsModeAccelerometer);
 
 		// Back to tilt: the sensitivity returns to the middle of the slider, 15.
-		Restart();
+		Relaunch();
 		Click("SettingsButton");
 		Wait(1);
 		Click("AccelerometerButton");
@@ -348,13 +348,6 @@ public class SettingsTests : Game
 
 		Assert.Contains("\nv" + GameVersion.Instance.versionId + "\n", Screen());
 		Assert.Equal("0.0", GameVersion.Instance.versionId);
-	}
-
-	// A restart of the program: everything goes, the saved data stays.
-	void Restart()
-	{
-		Engine.Reset();
-		Start();
 	}
 
 	static void Drag(string name, float dx)
