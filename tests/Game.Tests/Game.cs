@@ -16,6 +16,14 @@ public abstract class Game : Play
 		Engine.Run(3);
 	}
 
+	// A returning player, who has seen the tutorial: a death is a real one.
+	protected void StartSeen()
+	{
+		PlayerPrefs.SetInt("TutorialSeen", 1);
+		PlayerPrefs.Save();
+		Start();
+	}
+
 	protected static string Screen()
 	{
 		return UICamera.DescribeScreen();

@@ -12,16 +12,6 @@ using Xunit;
 public class GameOverTests : Game
 {
 	// The tutorial is seen, so a death offers the save-me countdown instead of restarting at once.
-	// PoolManager.OnDestroy empties the pool registry; Engine.Reset sends no messages, so it is
-	// emptied here.
-	private void StartSeen()
-	{
-		PoolManager.poolCollections.Clear();
-		PlayerPrefs.SetInt("TutorialSeen", 1);
-		PlayerPrefs.Save();
-		Start();
-	}
-
 	// Jumps in and plays on, hands off, until the frog is caught and the save-me offer shows.
 	private static void JumpAndDie()
 	{

@@ -14,9 +14,7 @@ public class PowerupTests : Game
 	// Starts a run with the tutorial seen, so that a death is a real one.
 	void BeginRun(Action beforeJump = null)
 	{
-		PlayerPrefs.SetInt("TutorialSeen", 1);
-		PlayerPrefs.Save();
-		Start();
+		StartSeen();
 		if (beforeJump != null)
 		{
 			beforeJump();

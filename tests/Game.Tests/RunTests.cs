@@ -24,9 +24,7 @@ public class RunTests : Game
 	// first jump has begun.
 	void StartRun()
 	{
-		PlayerPrefs.SetInt("TutorialSeen", 1);
-		PlayerPrefs.Save();
-		Start();
+		StartSeen();
 		Click("JumpButton");
 		RunUntil(() => TheFrog.isLevelStarted, 5);
 	}

@@ -84,9 +84,7 @@ public class ServicesTests : Game
 	[Fact]
 	public void ThePlayGamesButtonSignsInOpensItsMenuAndTheGameOverReportsTheScores()
 	{
-		PlayerPrefs.SetInt("TutorialSeen", 1);
-		PlayerPrefs.Save();
-		Start();
+		StartSeen();
 		Assert.False(GameCenter.Instance.isAuthenticated);
 
 		string printed = Printed(() =>
@@ -206,9 +204,7 @@ public class ServicesTests : Game
 	[Fact]
 	public void RemindersAreScheduledOnStartOnPauseAndAfterEachLevel()
 	{
-		PlayerPrefs.SetInt("TutorialSeen", 1);
-		PlayerPrefs.Save();
-		Start();
+		StartSeen();
 		DateTime lastGameOver = DateTime.Now.AddDays(-3);
 		PlayerPrefKeys.SetTimestamp("code1", lastGameOver);
 		PlayerPrefs.Save();

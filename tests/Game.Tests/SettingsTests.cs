@@ -145,9 +145,7 @@ public class SettingsTests : Game
 	[Fact]
 	public void TheSensitivitySetInSettingsSteersTheNextRun()
 	{
-		PlayerPrefs.SetInt("TutorialSeen", 1);
-		PlayerPrefs.Save();
-		Start();
+		StartSeen();
 		Click("SettingsButton");
 		Wait(1);
 		// The saved 14 puts the slider at 14/30; 60 px of 300 add 0.2.
@@ -170,9 +168,7 @@ public class SettingsTests : Game
 	[Fact]
 	public void FingerControlIsSavedAndUsedByTheNextRunAndTiltResetsTheSensitivity()
 	{
-		PlayerPrefs.SetInt("TutorialSeen", 1);
-		PlayerPrefs.Save();
-		Start();
+		StartSeen();
 		Click("SettingsButton");
 		Wait(1);
 		Click("FingerButton");
@@ -259,9 +255,7 @@ public class SettingsTests : Game
 	[Fact]
 	public void ShowTutorialAgainStartsARunWithTheTutorial()
 	{
-		PlayerPrefs.SetInt("TutorialSeen", 1);
-		PlayerPrefs.Save();
-		Start();
+		StartSeen();
 		Click("SettingsButton");
 		Wait(1);
 

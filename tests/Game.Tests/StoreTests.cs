@@ -99,9 +99,7 @@ public class StoreTests : Game
 	[Fact]
 	public void TheStoreOpensFromThePausePanelAndTheGameOverDialog()
 	{
-		PlayerPrefs.SetInt("TutorialSeen", 1);
-		PlayerPrefs.Save();
-		Start();
+		StartSeen();
 
 		Click("JumpButton");
 		Wait(2);
