@@ -453,8 +453,10 @@ public static partial class GameScene
 	{
 		GameObject pad = SceneTools.New("Starting Lilypad");
 		pad.transform.position = STARTING_LILYPAD_POSITION;
-		// Not tagged Platform: the running frog starts on it and must not land on it again.
-		Box(pad, Vector3.zero, new Vector3(2.6f, 1f, 2.6f), true);
+		// Not tagged Platform: the running frog starts on it and must not land on it again. The trigger
+		// lies under the seat (finishPos), even with the pad tilted: a frog jumping in meets it, one
+		// placed on the seat does not.
+		Box(pad, new Vector3(0f, -0.8f, 0f), new Vector3(2.6f, 0.5f, 2.6f), true);
 		Platform platform = SceneTools.Add<Platform>(pad);
 		platform.type = Platform.Type.Lily;
 		platform.mainRenderer = Model(SceneTools.New("Mesh", pad.transform));
@@ -546,7 +548,7 @@ public static partial class GameScene
 
 		// The shadow on the pad fades in as a menu frog jumps onto it (MainMenu fades it out at the jump).
 		frogInitialShadow = SceneTools.New("Frog Initial Shadow", startingLilypad.transform);
-		frogInitialShadow.transform.localPosition = new Vector3(0f, 0.02f, 0f);
+		frogInitialShadow.transform.localPosition = new Vector3(0f, 0.02f, -1.5f);
 		Model(frogInitialShadow);
 
 		frogGearRoot = SceneTools.New("Frog Gear").transform;
@@ -624,8 +626,10 @@ public static partial class GameScene
 		Resettable(shadow, null);
 		shadowTransform = shadow.transform;
 
-		// Sitting on the pad.
-		menu.finishPos = STARTING_LILYPAD_POSITION + new Vector3(0f, 0.2f, 0f);
+		// Sitting at the back of the pad, so that a menu frog leaving it in a skin swap comes down in
+		// open water before the river's first platform (z -8.2) and is switched off there
+		// (FrogSelector.DeactivateLeavingFrog).
+		menu.finishPos = STARTING_LILYPAD_POSITION + new Vector3(0f, 0.2f, -1.5f);
 		SceneTools.Set(menu, "initialShadow", frogInitialShadow);
 		SceneTools.Set(menu, "shadowTransform", shadow.transform);
 		SceneTools.Set(menu, "startingLilypad", startingLilypad);

@@ -30,7 +30,7 @@ public class PowerupTests : Game
 	static bool Falling()
 	{
 		// Spring shoes lower the frog's body collider by one unit.
-		float landingY = Frog.grasshopperMode ? 1.8f : 0.9f;
+		float landingY = Frog.grasshopperMode ? 2f : 1.1f;
 		return Frog.isLevelStarted && Frog.mode == Frog.Mode.Normal && Frog.rigidbody.velocity.y < 0 && Frog.transform.position.y < landingY;
 	}
 

@@ -321,9 +321,11 @@ public class RunTests : Game
 		Assert.Equal("40 m", Menu.distValueLabel.text);
 		Assert.Equal(Frog.Mode.Normal, TheFrog.mode);
 
-		// Steered into the bank, the frog falls in and swims back until the crocodile takes it.
+		// Steered into the bank, the frog falls in and, with nothing to climb onto, swims back until
+		// the crocodile takes it.
 		Tilt(1);
 		RunUntil(() => TheFrog.mode == Frog.Mode.Swimming, 3);
+		SpawningElements.Instance.DespawnAllPlatformsNearZ(TheFrog.transform.position, 10);
 		RunUntil(() => Screen().Contains("Save me?"), 5);
 		string score = Menu.scoreValueLabel.text;
 		string distance = Menu.distValueLabel.text;
@@ -356,8 +358,8 @@ public class RunTests : Game
 		Assert.Contains("x2\n", Screen());
 
 		HashSet<UIEffectZoomExplode> zooms = new HashSet<UIEffectZoomExplode>();
-		int lastScore = 0;
-		int lastDistance = 0;
+		int lastScore = -1;
+		int lastDistance = -1;
 		for (int landing = 3; landing <= 6; landing++)
 		{
 			Platform next = PlaceNextLanding(landing == 5 ? Platform.Type.Stone : Platform.Type.Lily);
@@ -431,7 +433,7 @@ public class RunTests : Game
 		LandOn(lily);
 		RunUntil(() => TheFrog.rigidbody.velocity.y > 1f, 1);
 		float z = lily.transform.position.z;
-		SpawningElements.Instance.DespawnAllPlatformsNearZ(new Vector3(0, 0, z + 4), 3.7f);
+		SpawningElements.Instance.DespawnAllPlatformsNearZ(new Vector3(0, 0, z + 8), 7.7f);
 		GameObject sign = Find<DangerSignController>().transform.Find("Sign").gameObject;
 		Assert.False(sign.active);
 
@@ -439,6 +441,8 @@ public class RunTests : Game
 		for (int jumps = 2; jumps <= 3; jumps++)
 		{
 			RunUntil(() => TheFrog.mode == Frog.Mode.Swimming, 2);
+			// Brought up behind the frog, so that it swims back onto it before the crocodile comes.
+			lily.transform.position = new Vector3(TheFrog.transform.position.x, 0f, TheFrog.transform.position.z - 2f);
 			LandOn(lily);
 			Wait(0.5f);
 			Assert.True(sign.active && sign.GetComponent<UISprite>().alpha > 0.9f, "the danger sign shows");

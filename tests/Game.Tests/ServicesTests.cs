@@ -218,6 +218,8 @@ public class ServicesTests : Game
 		AssertReminders(lastGameOver);
 		Engine.ApplicationPause(false);
 
+		// Steered into the bank, the run soon ends.
+		Input.acceleration = new Vector3(0, -1, 0);
 		Click("JumpButton");
 		Assert.True(PlayUntil(() => Screen().Contains("Game over"), 40, false));
 		DateTime finished = PlayerPrefKeys.GetTimestamp("code1", DateTime.MinValue);

@@ -197,6 +197,28 @@ public class StoreTests : Game
 	}
 
 	[Fact]
+	public void AfterSkinSwapsTheMenuFrogHasScoredNothingAndTheRunMoves()
+	{
+		StartSeen();
+		Click("StoreButton");
+		Wait(2);
+		Click("SkinsButton");
+		Wait(2.5f);
+		Click("NextSkinButton");
+		Wait(2.5f);
+		Click("NextSkinButton");
+		Wait(0.2f);
+		// The store closes while the swap back to the worn skin is still to come.
+		Click("BackButton");
+		Wait(3);
+		Assert.DoesNotContain("\nx", Screen());
+
+		Click("JumpButton");
+		Wait(5);
+		Assert.NotEqual("0 m", GameMenu.Instance.distValueLabel.text);
+	}
+
+	[Fact]
 	public void ClothingIsChosenByCategoryBoughtPutOnAndTakenOff()
 	{
 		Start();
