@@ -47,6 +47,12 @@ public abstract class Game : Play
 		Start();
 	}
 
+	// The device tilted by x: positive steers right, as the host's tilt command.
+	protected static void Tilt(float x)
+	{
+		Input.acceleration = new Vector3(0, -x, 0);
+	}
+
 	// A swipe on the game area, as the host's swipe command makes it.
 	protected static void Swipe(bool up)
 	{

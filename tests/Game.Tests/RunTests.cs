@@ -29,11 +29,6 @@ public class RunTests : Game
 		RunUntil(() => TheFrog.isLevelStarted, 5);
 	}
 
-	static void Tilt(float x)
-	{
-		Input.acceleration = new Vector3(0, -x, 0);
-	}
-
 	static void RunUntil(Func<bool> done, float seconds)
 	{
 		for (float s = 0; s < seconds && !done(); s += Engine.FrameTime)

@@ -27,7 +27,7 @@ public class ServicesTests : Game
 		Play(1, true);
 		Assert.Contains(TILT_HINT, Screen());
 		// The player tilts as told: once the frog is 0.7 aside the hint fades.
-		Input.acceleration = new Vector3(0, Frog.Instance.transform.position.x > 0 ? -0.3f : 0.3f, 0);
+		Tilt(Frog.Instance.transform.position.x > 0 ? 0.3f : -0.3f);
 		Assert.True(PlayUntil(() => Mathf.Abs(Frog.Instance.transform.position.x) >= 0.7f, 2, false));
 		Assert.True(PlayUntil(() => !Screen().Contains(TILT_HINT), 2, true));
 
@@ -219,7 +219,7 @@ public class ServicesTests : Game
 		Engine.ApplicationPause(false);
 
 		// Steered into the bank, the run soon ends.
-		Input.acceleration = new Vector3(0, -1, 0);
+		Tilt(1);
 		Click("JumpButton");
 		Assert.True(PlayUntil(() => Screen().Contains("Game over"), 40, false));
 		DateTime finished = PlayerPrefKeys.GetTimestamp("code1", DateTime.MinValue);
@@ -402,7 +402,7 @@ public class ServicesTests : Game
 			.ThenBy(p => Mathf.Abs(p.transform.position.x - frog.position.x))
 			.FirstOrDefault();
 		float dx = next == null ? 0 : next.transform.position.x - frog.position.x;
-		Input.acceleration = new Vector3(0, -Mathf.Clamp(3 * dx, -1, 1), 0);
+		Tilt(Mathf.Clamp(3 * dx, -1, 1));
 	}
 
 	private static int Count(string text, string part)

@@ -157,7 +157,7 @@ public class SettingsTests : Game
 		Relaunch();
 		Click("JumpButton");
 		Wait(4);
-		Input.acceleration = new Vector3(0, -0.1f, 0);
+		Tilt(0.1f);
 		Engine.Frame();
 		Engine.Frame();
 		Frog frog = Frog.Instance;

@@ -114,9 +114,9 @@ public class StoreTests : Game
 
 		Click("JumpButton");
 		Wait(1);
-		Input.acceleration = new Vector3(0, -1, 0);
+		Tilt(1);
 		WaitFor("Game over", 30);
-		Input.acceleration = Vector3.zero;
+		Tilt(0);
 		Wait(1);
 		Click("StoreButton");
 		WaitFor("[HatButton]", 5);
