@@ -84,7 +84,7 @@ public class DangerSignController : MonoSingleton<DangerSignController>
         {
             SetDangerSignElementsActive(false);
         }
-        else if (m_effectRunning && !dangerSign.gameObject.active)
+        else if (!MonoSingleton<GameMenu>.Instance.GameIsPaused && m_effectRunning && !dangerSign.gameObject.active)
         {
             SetDangerSignElementsActive(true);
         }

@@ -98,15 +98,16 @@ public class DistanceSignSpawner : MonoBehaviour
     }
 
     /// <summary>
-    /// Each kind of sign tracks its own spawn frontier, and each call covers one SpawnZMin-wide
-    /// window beyond the camera's z plus SpawnZAhead.
+    /// Each kind of sign tracks its own spawn frontier. A name window of SpawnZMin starts at the
+    /// names' frontier, so no score is skipped; a marker window starts at the camera's z plus
+    /// SpawnZAhead.
     /// </summary>
     void Update()
     {
         float zDist = m_cameraTransform.position.z + SpawnZAhead;
         if (zDist > m_lastSpawnedZDistanceNames)
         {
-            SpawnSignsNames(zDist);
+            SpawnSignsNames(m_lastSpawnedZDistanceNames);
         }
 
         if (zDist > m_lastSpawnedZDistanceDist)

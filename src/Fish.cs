@@ -145,7 +145,7 @@ public class Fish : MonoBehaviour
     private void Scare(Vector3 point, bool bigSplash = false)
     {
         Vector3 pos = m_transform.localPosition;
-        Vector3 point2 = m_transform.InverseTransformPoint(point);
+        Vector3 point2 = m_transform.parent.InverseTransformPoint(point);
 
         // increase speed 
         m_movingSpeed *= SCARE_EFFECT_SPEED_MULTIPLIER * (bigSplash ? 3 : 1);

@@ -807,8 +807,10 @@ public class GameMenu : MonoSingleton<GameMenu>
 	{						
 		coinsBar.coinsValueLabel.text = TextFormatting.FormatBigIntValueToText(coins);
 						
-		// Subscribes only for the length of this purchase. The handler unsubscribes itself once
-		// the balance covers the required hats; No in the dialog unsubscribes it too.
+		// Subscribes only for the length of this purchase, once however many purchases are made.
+		// The handler unsubscribes itself once the balance covers the required hats; No in the
+		// dialog unsubscribes it too.
+		StoreInterface.instance.OnHatCountChanged -= OnHatCountChangedInSaveMeDialog;
 		StoreInterface.instance.OnHatCountChanged += OnHatCountChangedInSaveMeDialog;		
 		
 		if(buyingPack) 

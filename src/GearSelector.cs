@@ -128,9 +128,8 @@ public class GearSelector : MonoBehaviour {
 			targetGearIndex = gearData.Length;
 		}
 		targetGearIndex--;
-		// Skips just one unavailable item; two unavailable items in a row would leave the second
-		// one selectable.
-		if (targetGearIndex >= 0 && !gearData[targetGearIndex].isAvailable)
+		// Skips every unavailable item.
+		while (targetGearIndex >= 0 && !gearData[targetGearIndex].isAvailable)
 		{
 			targetGearIndex--;
 		}
@@ -151,8 +150,8 @@ public class GearSelector : MonoBehaviour {
 	public void OnForwardButtonClick()
 	{
 		targetGearIndex++;
-		// Also skips just one unavailable item, and stepping past the end gives the "none" slot.
-		if (targetGearIndex < gearData.Length && !gearData[targetGearIndex].isAvailable)
+		// Also skips every unavailable item, and stepping past the end gives the "none" slot.
+		while (targetGearIndex < gearData.Length && !gearData[targetGearIndex].isAvailable)
 		{
 			targetGearIndex++;
 		}
@@ -236,7 +235,7 @@ public class GearSelector : MonoBehaviour {
 	
 	private void ChangeGearDescription(bool withoutGear)
 	{
-		string gearNameLocalizationKey = GetCategoryNameLocalizationKey();
+		string gearNameLocalizationKey = withoutGear ? GetNoItemLocalizationKey() : GetItemDescriptionLocalizationKey(gearData[targetGearIndex].clothingItemId);
 		string name = Language.Get(gearNameLocalizationKey);
 		MonoSingleton<StoreInfoSign>.Instance.SetValue(name);
 	}

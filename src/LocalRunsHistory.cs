@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class LocalRunsHistory {
@@ -96,9 +97,9 @@ public class LocalRunsHistory {
             var playerName = TextConverting.DecodeFrom64(decoded[0]);
             var distance = int.Parse(TextConverting.DecodeFrom64(decoded[1]));
             var score = int.Parse(TextConverting.DecodeFrom64(decoded[2]));
-            // Timestamps are written and read with the current culture's format, so saved data
-            // should be read with the same culture.
-            var timestamp = DateTime.Parse(TextConverting.DecodeFrom64(decoded[3]));
+            // Timestamps are written and read in the invariant culture, so a change of the device's
+            // region or language does not change how saved runs read.
+            var timestamp = DateTime.Parse(TextConverting.DecodeFrom64(decoded[3]), CultureInfo.InvariantCulture);
             return new RunData(playerName, distance, score, timestamp);
         }
 
@@ -108,7 +109,7 @@ public class LocalRunsHistory {
                 TextConverting.EncodeTo64(playerName), 
                 TextConverting.EncodeTo64(distance.ToString()), 
                 TextConverting.EncodeTo64(score.ToString()), 
-                TextConverting.EncodeTo64(timestamp.ToString())
+                TextConverting.EncodeTo64(timestamp.ToString(CultureInfo.InvariantCulture))
             });
         }
 

@@ -73,9 +73,8 @@ public class RiverbedModifier : MonoBehaviour {
 			m_lastModifier = FindProperModifier(z);
 		}
 		
-		// Shifts the world Z into mesh-local Y by the half size, which assumes the mesh is centred
-		// on its pivot.
-		float pos = z - m_lastModifier.transform.position.z - m_lastModifier.m_meshSizeY / 2f;
+		// World Z relative to the pivot is the mesh-local Y, as in CheckZInside.
+		float pos = z - m_lastModifier.transform.position.z;
 		return m_lastModifier.GetCoordModifier(value, pos);
 	}
 	

@@ -361,7 +361,7 @@ public class SpawningElements : MonoSingleton <SpawningElements>
 		// toward the log's side. If no non-empty platform is there, a bubble is placed in the
 		// middle of the strip.
 		float leftSideX = 0;
-		float rightSideX = pos.x > 0 ? -2 : 2;
+		float rightSideX = pos.x > 0 ? 2 : -2;
 
 		float neededPlatformPosCehckerEndZ = pos.z - 1;
 		float neededPlatformPosCehckerStratZ = neededPlatformPosCehckerEndZ - 1f;

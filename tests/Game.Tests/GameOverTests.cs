@@ -239,13 +239,35 @@ public class GameOverTests : Game
 		Assert.DoesNotContain("Not enough sombreros", Screen());
 		Assert.True(Frog.Instance.isLevelStarted);
 
-		// The next continue costs two: one hat bought is not enough, and No ends the run.
+		// The next continue costs two: two hats bought one at a time continue the run once, and
+		// hats given in the run after that are only added.
 		DieInRun();
 		Assert.Contains("Save me: 2\n", Screen());
 		Click("YesButton");
 		Wait(1);
 		Assert.Contains("You need: 2", Screen());
-		StoreInventory.GiveItem(StoreAssets.COIN_CURRENCY_ITEM_ID, 200);
+		StoreInventory.GiveItem(StoreAssets.COIN_CURRENCY_ITEM_ID, 450);
+		Engine.Frame();
+		for (int hats = 1; hats <= 2; hats++)
+		{
+			Click("BuyHatButton");
+			Wait(1);
+			Click("ConfirmButton");
+			Wait(1);
+		}
+		Assert.Equal(0, Hats());
+		Assert.True(Frog.Instance.isLevelStarted);
+		StoreInterface.instance.GiveFreeHats(3);
+		Wait(1);
+		Assert.Equal(3, Hats());
+		StoreInterface.instance.ConsumeHats(3);
+
+		// The next costs three: one hat bought is not enough, and No ends the run.
+		DieInRun();
+		Click("YesButton");
+		Wait(1);
+		Assert.Contains("You need: 3", Screen());
+		StoreInventory.GiveItem(StoreAssets.COIN_CURRENCY_ITEM_ID, 250);
 		Engine.Frame();
 		Click("BuyHatButton");
 		Wait(1);
@@ -259,9 +281,9 @@ public class GameOverTests : Game
 		Assert.Equal(1f, Time.timeScale);
 
 		// A hat given later (the daily free one) is only added: the ended run does not go on.
-		StoreInterface.instance.GiveFreeHats(1);
+		StoreInterface.instance.GiveFreeHats(2);
 		Wait(2);
-		Assert.Equal(2, Hats());
+		Assert.Equal(3, Hats());
 		Assert.False(Frog.Instance.isLevelStarted);
 		Assert.Contains("Game over", Screen());
 	}

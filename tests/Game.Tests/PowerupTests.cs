@@ -75,7 +75,8 @@ public class PowerupTests : Game
 		int before = SpawningElements.Instance.GetActiveWoodObstaclesList().Count;
 		for (int i = 0; i < 50 && SpawningElements.Instance.GetActiveWoodObstaclesList().Count == before; i++)
 		{
-			Platform croc = SpawningElements.Instance.SpawnPlatform(Platform.Type.SmallCroc, pos);
+			// A little aside each time: two crocodiles never stand in one place.
+			Platform croc = SpawningElements.Instance.SpawnPlatform(Platform.Type.SmallCroc, pos + new Vector3(0.01f * i, 0f, 0f));
 			if (croc != null)
 			{
 				Pool.DespawnOrDelete(croc.gameObject);
@@ -374,6 +375,12 @@ public class PowerupTests : Game
 		Wait(1);
 		Assert.True(Frog.isLevelStarted);
 		Assert.DoesNotContain("Save me?", Screen());
+
+		// With no platform in front of a log on its side of the river, a bubble is put there.
+		log = LogAt(new Vector3(1f, 0f, LevelGenerator.Instance.lastPositionZ + 25f));
+		Vector3 at = log.transform.position;
+		Assert.Contains(PoolManager.poolCollections["Platforms"].GetComponentsInChildren<Platform>(), p => p.gameObject.active && p.type == Platform.Type.Bubble
+			&& p.transform.position.x > 0 && p.transform.position.z > at.z - 2.1f && p.transform.position.z < at.z - 0.9f);
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -40,15 +41,26 @@ public class RulesTests : Play
 	public void RunsHistoryKeepsTheTenBestRunsAcrossReloads()
 	{
 		LocalRunsHistory history = new LocalRunsHistory();
-		DateTime start = new DateTime(2026, 1, 1);
+		DateTime start = new DateTime(2026, 1, 13, 14, 0, 0);
 		for (int i = 0; i < 12; i++)
 		{
 			history.Add(new LocalRunsHistory.RunData("P" + i, 100 * (i % 6), i, start.AddMinutes(i)));
 		}
-		history.Save();
-
+		// Saved under one region's settings and read under another's.
+		CultureInfo culture = CultureInfo.CurrentCulture;
 		LocalRunsHistory reloaded = new LocalRunsHistory();
-		reloaded.Load();
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			history.Save();
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			reloaded.Load();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+		Assert.Equal(start.AddMinutes(5), reloaded.GetBestRuns().First().timestamp);
 		string[] names = reloaded.GetBestRuns().Select(r => r.playerName).ToArray();
 		Assert.Equal(new[] { "P5", "P11", "P4", "P10", "P3", "P9", "P2", "P8", "P1", "P7" }, names);
 		Assert.Throws<ArgumentException>(() => reloaded.Add(new LocalRunsHistory.RunData("X", 500, 0, start.AddMinutes(5))));

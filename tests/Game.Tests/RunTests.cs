@@ -442,6 +442,18 @@ public class RunTests : Game
 			Wait(0.5f);
 			Assert.True(sign.active && sign.GetComponent<UISprite>().alpha > 0.9f, "the danger sign shows");
 			Assert.Equal((jumps - 1) / 3f, Find<DangerSignController>().transform.Find("FillForeground").GetComponent<UISprite>().fillAmount, 3);
+			if (jumps == 2)
+			{
+				// Hidden for the whole pause, shown again when the game goes on.
+				Click("PauseButton");
+				for (int i = 0; i < 10; i++)
+				{
+					Assert.False(sign.active);
+					Engine.Frame();
+				}
+				Click("ResumeButton");
+				RunUntil(() => sign.active, 1);
+			}
 		}
 
 		RunUntil(() => TheFrog.mode == Frog.Mode.Swimming, 2);
@@ -473,6 +485,46 @@ public class RunTests : Game
 		{
 			Assert.True(PoolSize(pools[i]) <= sizes[i] * 1.1f, pools[i] + " grows: " + sizes[i] + " -> " + PoolSize(pools[i]));
 		}
+
+		// The shore follows the riverbeds' curve, which is straight where two riverbeds join.
+		foreach (PoolDetector riverbed in PoolManager.poolCollections["Riverbed"].GetComponentsInChildren<PoolDetector>().Where(p => p.spawned))
+		{
+			Bounds mesh = riverbed.GetComponent<MeshFilter>().mesh.bounds;
+			Assert.Equal(0f, RiverbedModifier.GetHorizontalModifier(0f, riverbed.transform.position.z + mesh.min.y), 3);
+			Assert.Equal(0f, RiverbedModifier.GetHorizontalModifier(0f, riverbed.transform.position.z + mesh.max.y), 3);
+		}
+
+		// A fish darts away from a splash beside it, here on its side away from its pack's middle.
+		Fish fish = PoolManager.poolCollections["Fishes"].GetComponentsInChildren<Fish>().Where(f => f.gameObject.active).OrderBy(f => f.transform.localPosition.sqrMagnitude).Last();
+		Vector3 outward = fish.transform.position - fish.transform.parent.position;
+		outward.y = 0;
+		Vector3 splash = fish.transform.position + outward.normalized * 0.3f;
+		FishSpawner.Instance.ScareFishesFrom(splash, true);
+		Vector3 aim = fish.transform.parent.TransformPoint((Vector3)typeof(Fish).GetField("m_movingTo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fish));
+		Assert.True(Vector3.Dot(aim - fish.transform.position, outward) < 0, "the fish swims toward the splash");
+	}
+
+	// The signs by the river, by what they say, at their z.
+	static Dictionary<string, float> Signs()
+	{
+		return PoolManager.poolCollections["Effects"].GetComponentsInChildren<UILabel>().Where(l => l.gameObject.active)
+			.GroupBy(l => l.text).ToDictionary(g => g.Key, g => g.First().transform.position.z);
+	}
+
+	[Fact]
+	public void SignsStandAtTheMarkersAndWhereTheBestRunsEnded()
+	{
+		LocalRunsHistory history = new LocalRunsHistory();
+		history.Add(new LocalRunsHistory.RunData("Ann", 8, 20, DateTime.Now));
+		history.Add(new LocalRunsHistory.RunData("Bob", 64, 150, DateTime.Now));
+		history.Save();
+		StartRun();
+		Assert.Equal(8f, Signs()["Ann"]);
+
+		FlyUntil(() => Menu.distValueLabel.text == "40 m", 20);
+		Dictionary<string, float> signs = Signs();
+		Assert.Equal(64f, signs["Bob"]);
+		Assert.Equal(50f, signs["50m"]);
 	}
 
 	[Fact]

@@ -233,6 +233,7 @@ public class StoreTests : Game
 
 		Click("NextGearButton");
 		Assert.True(Worn(afro));
+		Assert.Equal("A big afro.", SignText());
 		Assert.Contains("[BuyGearButton]\n1,000\n", Screen());
 		Click("BuyGearButton");
 		Click("ConfirmButton");
@@ -242,6 +243,7 @@ public class StoreTests : Game
 
 		Click("RevertGearButton");
 		Assert.False(Worn(afro));
+		Assert.Equal("No hats", SignText());
 		Assert.Equal(0, PlayerPrefs.GetInt("soomla.equipped.Afro"));
 		Click("NextGearButton");
 		Assert.Contains("[ApplyGearButton]", Screen());
