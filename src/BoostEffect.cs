@@ -125,7 +125,8 @@ public class BoostEffect : SDAnimatedMenu
 	/// </summary>
 	public void ForceChargeFull()
 	{
-		currentChargesCount = REQUIRED_CHARGES_COUNT;
+		if(!dischargingMode)
+			currentChargesCount = REQUIRED_CHARGES_COUNT;
 
 		AddCharge(0);
 	}

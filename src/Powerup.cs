@@ -44,6 +44,8 @@ public class Powerup : MonoBehaviour {
 	public bool isLiving { get { return type == Type.Dragonfly || type == Type.Duck || type == Type.Grasshopper; } }
 	
 	private GameObject activeEffect;
+	// The carrier whose fade-out is running on the shared duck and dragonfly sound source.
+	private static Powerup s_soundFadingCarrier;
 	[HideInInspector] public Transform m_transform;
 	
 	public float FlyawayAccelY = 10;
@@ -172,6 +174,7 @@ public class Powerup : MonoBehaviour {
 		CancelInvoke();
 		IngameAchievementState.Instance.OnFlyEnd();
 		if (MonoSingleton<GameMenu>.Instance.backgroundPlayer.duckAndDragonflySoundSourse.isPlaying) {
+			s_soundFadingCarrier = this;
 			StartCoroutine(DUCK_AND_DRAGONFLY_SOUND_FADE_OUT_COROUTINE_NAME);
 		}
 		MonoSingleton<Frog>.Instance.OnDuckOrDragonflyDetached();
@@ -214,7 +217,9 @@ public class Powerup : MonoBehaviour {
 		GameMenu gameMenu = MonoSingleton<GameMenu>.Instance;
 		// Stops any fade left over from a previous carrier, which would otherwise keep lowering
 		// the new ride's sound.
-		StopCoroutine(DUCK_AND_DRAGONFLY_SOUND_FADE_OUT_COROUTINE_NAME);
+		if (s_soundFadingCarrier != null) {
+			s_soundFadingCarrier.StopCoroutine(DUCK_AND_DRAGONFLY_SOUND_FADE_OUT_COROUTINE_NAME);
+		}
 		gameMenu.backgroundPlayer.duckAndDragonflySoundSourse.volume = gameMenu.backgroundPlayer.GetSoundVolume();
 	}
 	
@@ -233,6 +238,7 @@ public class Powerup : MonoBehaviour {
             ps.Stop();
             ps.Clear();
             Pool.DespawnOrDelete(activeEffect);
+            activeEffect = null;
         }
     }
 	

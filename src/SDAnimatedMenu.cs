@@ -95,6 +95,10 @@ public class SDAnimatedMenu : MonoBehaviour
             animationRootTr.localPosition = m_tweener.from;
             m_tweener.PlayForward();
         }
+        else
+        {
+            openState = true;
+        }
     }
 
     /// <summary>
@@ -111,14 +115,15 @@ public class SDAnimatedMenu : MonoBehaviour
         }
         else 
         {
+            openState = false;
             action();
         }
     }
     
     protected virtual void OnMenuAnimationComplete()
     {
-        // Every finished tween flips openState, so a forward play must always be followed by a
-        // backward one to keep it in step.
+        // Every finished tween flips openState; an open or close without animation sets it, so
+        // the flips stay in step.
         openState = !openState;
         if (!openState && afterClosingAction != null)
         {

@@ -113,7 +113,7 @@ public class StoreHorizontalScroller : MonoBehaviour
 	{  
 		// A jump of more than 100 units from the last set position counts as a change of section.
 		// A smaller move only hides the sections that are not in view.
-		if (Mathf.Abs(springPosition.target.x - lastSettedPos_x) > 100f)
+		if (Mathf.Abs(m_transform.localPosition.x - lastSettedPos_x) > 100f)
 		{
 			gameMenu.OnChangeSectionComplete();
 		}

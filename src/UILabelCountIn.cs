@@ -10,20 +10,22 @@ public class UILabelCountIn : UIMultiLabel {
 	private float m_time;
 	private float m_delay;
 	private float m_currentValue;
+	private int m_valueFrom;
 	private Action m_finishCallback;
 
 	public void SetValue(int valueFrom, int valueTo, float time, float delay = 0, Action finishCallback = null) {
 		m_currentValue = valueFrom;
+		m_valueFrom = valueFrom;
 		m_valueTo = valueTo;
 		m_time = time;
 		m_delay = delay;
 		m_finishCallback = finishCallback;
 
-		// A count-down or equal range is not animated: the target becomes the start value and the
+		// A count-down or equal range is not animated: the start value becomes the target and the
 		// next Update finishes at once.
 		if (m_valueTo <= valueFrom) {
 			m_time = 0;
-			m_valueTo = valueFrom;
+			m_currentValue = valueTo;
 		}
 
 		SetText((int) m_currentValue);
@@ -52,9 +54,8 @@ public class UILabelCountIn : UIMultiLabel {
 			m_active = false;
 		} else {
 			SetText((int) m_currentValue);
-			// Rate is m_valueTo / m_time per second, not the range, so a non-zero start finishes
-			// early; e.g. 0 to 300 over 0.6 s adds 500 per second.
-			m_currentValue += (m_valueTo/m_time)*Time.deltaTime;
+			// Rate is the range over m_time per second; e.g. 0 to 300 over 0.6 s adds 500 per second.
+			m_currentValue += ((m_valueTo - m_valueFrom)/m_time)*Time.deltaTime;
 		}
 	}
 }
