@@ -195,6 +195,18 @@ public class PowerupTests : Game
 		Assert.Equal(-9.81f, Physics.gravity.y, 2);
 		Wait(0.3f);
 		Assert.True(FlewOff(duck));
+
+		// Back in its pool, spawned again and taken away unridden, the duck leaves alone the effect
+		// that the next ride has taken from the pool.
+		Pool.DespawnOrDelete(duck.gameObject);
+		Powerup next = PowerupAhead(Powerup.Type.Duck);
+		Wait(0.1f);
+		GameObject effect = next.GetComponentInChildren<ParticleSystem>().gameObject;
+		Platform pad = SpawningElements.Instance.SpawnPlatform(Platform.Type.Lily, Frog.transform.position + new Vector3(0, 0, 20));
+		Powerup again = SpawningElements.Instance.SpawnPowerup(pad, Powerup.Type.Duck, false);
+		Assert.Same(duck, again);
+		Pool.DespawnOrDelete(again.gameObject);
+		Assert.True(effect.active);
 	}
 
 	[Fact]
