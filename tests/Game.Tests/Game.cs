@@ -84,4 +84,10 @@ public abstract class Game : Play
 	{
 		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	}
+
+	// A field the object keeps to itself.
+	protected static T Private<T>(object target, string field)
+	{
+		return (T)target.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(target);
+	}
 }

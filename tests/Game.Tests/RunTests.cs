@@ -500,7 +500,7 @@ public class RunTests : Game
 		outward.y = 0;
 		Vector3 splash = fish.transform.position + outward.normalized * 0.3f;
 		FishSpawner.Instance.ScareFishesFrom(splash, true);
-		Vector3 aim = fish.transform.parent.TransformPoint((Vector3)typeof(Fish).GetField("m_movingTo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fish));
+		Vector3 aim = fish.transform.parent.TransformPoint(Private<Vector3>(fish, "m_movingTo"));
 		Assert.True(Vector3.Dot(aim - fish.transform.position, outward) < 0, "the fish swims toward the splash");
 	}
 

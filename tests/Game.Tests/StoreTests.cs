@@ -13,7 +13,7 @@ public class StoreTests : Game
 
 	private static string SignText()
 	{
-		return ((UILabel)typeof(StoreInfoSign).GetField("label", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(StoreInfoSign.Instance)).text;
+		return Private<UILabel>(StoreInfoSign.Instance, "label").text;
 	}
 
 	private static GearSelector Hats()
