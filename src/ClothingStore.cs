@@ -94,6 +94,7 @@ public class ClothingStore : MonoBehaviour
 		{
 			// The body section sits at 2 pageStep_x and the accessories section at 1 pageStep_x.
 			srollableBunchTransform.localPosition = new Vector3(2 * gameMenu.pageStep_x, srollableBunchTransform.localPosition.y, srollableBunchTransform.localPosition.z);
+			IsOpen = true;
 		}
 	}
 	
@@ -149,6 +150,7 @@ public class ClothingStore : MonoBehaviour
 		else
 		{
 			srollableBunchTransform.localPosition = new Vector3(gameMenu.pageStep_x, srollableBunchTransform.localPosition.y, srollableBunchTransform.localPosition.z);
+			IsOpen = true;
 		}
 	}
 	

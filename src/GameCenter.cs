@@ -42,7 +42,7 @@ public class GameCenter
 		internal static FakeScore GenerateRandom () {
 			FakeScore score = new FakeScore();
 			score.date = DateTime.Now;
-			score.value = MAX_DISTANCE - score.value;
+			score.value = MAX_DISTANCE - UnityEngine.Random.Range(0, MAX_DISTANCE);
 			score.formattedValue = score.value.ToString();
 			score.userID = number.ToString();
 			score.rank = number;
