@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Soomla;
 using UnityEngine;
@@ -11,7 +10,6 @@ using Xunit;
 /// </summary>
 public class GameOverTests : Game
 {
-	// The tutorial is seen, so a death offers the save-me countdown instead of restarting at once.
 	// Jumps in and plays on, hands off, until the frog is caught and the save-me offer shows.
 	private static void JumpAndDie()
 	{

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Soomla;
 using U3DXT.iOS.Data;
