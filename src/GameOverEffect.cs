@@ -73,29 +73,29 @@ public class GameOverEffect : MonoSingleton<GameOverEffect>
 		// it to face a point just behind the frog.
 		if (this.interpolationMode == GameOverEffect.EInterpolationMode.To)
 		{
-			Vector3 b = this.frog.m_transform.position;
-			b.z -= 0.25f;
+			Vector3 lookTarget = this.frog.m_transform.position;
+			lookTarget.z -= 0.25f;
 			Vector3 position = this.frog.m_transform.position;
-			float num = 2.5f;
+			float sideOffset = 2.5f;
 			if (this.onRightSide)
 			{
 				// The camera goes to the side opposite the frog's X: a frog on the right side gets
 				// a negative X offset.
-				num = -num;
+				sideOffset = -sideOffset;
 			}
-			position.x += num;
+			position.x += sideOffset;
 			position.y += 1.5f;
 			position.z -= 0.25f;
-			Quaternion b2 = Quaternion.LookRotation(b - this.mainCameraTransform.position);
-			this.mainCameraTransform.rotation = Quaternion.Slerp(this.mainCameraTransform.rotation, b2, Time.deltaTime * 3f);
-			this.mainCameraTransform.position = Vector3.Lerp(this.mainCameraTransform.position, position, Time.deltaTime * 3f);
+			Quaternion lookRotation = Quaternion.LookRotation(lookTarget - this.mainCameraTransform.position);
+			this.mainCameraTransform.rotation = Quaternion.Slerp(this.mainCameraTransform.rotation, lookRotation, Time.deltaTime * DAMPING);
+			this.mainCameraTransform.position = Vector3.Lerp(this.mainCameraTransform.position, position, Time.deltaTime * DAMPING);
 		}
 		else if (this.interpolationMode == GameOverEffect.EInterpolationMode.From)
 		{
 			// "From" eases the camera back to a 38 degree pitch at height 5 and X 0, keeping its
 			// current Z.
-			this.mainCameraTransform.rotation = Quaternion.Slerp(this.mainCameraTransform.rotation, Quaternion.Euler(38f, 0f, 0f), Time.deltaTime * 4f);
-			this.mainCameraTransform.position = Vector3.Lerp(this.mainCameraTransform.position, new Vector3(0f, 5f, this.mainCameraTransform.position.z), Time.deltaTime * 4f);
+			this.mainCameraTransform.rotation = Quaternion.Slerp(this.mainCameraTransform.rotation, Quaternion.Euler(38f, 0f, 0f), Time.deltaTime * DAMPING_FOR_RETURNING);
+			this.mainCameraTransform.position = Vector3.Lerp(this.mainCameraTransform.position, new Vector3(0f, 5f, this.mainCameraTransform.position.z), Time.deltaTime * DAMPING_FOR_RETURNING);
 		}
 	}
 
@@ -203,7 +203,7 @@ public class GameOverEffect : MonoSingleton<GameOverEffect>
 		{
 			this.crocodile.m_cachedTransform.eulerAngles = Vector3.zero;
 			this.crocodile.m_cachedTransform.position = new Vector3(this.frog.m_transform.position.x, -1f, this.frog.m_transform.position.z - 4f);
-			iTween.LookTo(this.mainCameraTransform.gameObject, position, 2f);
+			iTween.LookTo(this.mainCameraTransform.gameObject, position, EFFECT_KICK_IN_DURATION);
 		}
 		else if (this.GameOverReason == GameOverEffect.EGameOverReasons.SmallCrocodile || this.GameOverReason == GameOverEffect.EGameOverReasons.Wood)
 		{
@@ -212,26 +212,26 @@ public class GameOverEffect : MonoSingleton<GameOverEffect>
 				"looktarget",
 				position,
 				"time",
-				2f,
+				EFFECT_KICK_IN_DURATION,
 				"axis",
 				"y"
 			}));
 			if (!this.frog.hasHat && !this.frog.grasshopperMode)
 			{
-				Vector3 vector = Vector3.zero;
+				Vector3 focusPoint = Vector3.zero;
 				if (this.GameOverReason == GameOverEffect.EGameOverReasons.SmallCrocodile)
 				{
-					vector = new Vector3(position.x - 1.1f, position.y + 0.1f, position.z);
+					focusPoint = new Vector3(position.x - 1.1f, position.y + 0.1f, position.z);
 				}
 				else if (this.GameOverReason == GameOverEffect.EGameOverReasons.Wood)
 				{
-					vector = position;
+					focusPoint = position;
 				}
 				// Moves the camera to a point 3 units short of the target along the current view
 				// line, keeping the same direction.
-				Vector3 normalized = (vector - this.mainCameraTransform.position).normalized;
-				Vector3 b = vector - 3f * normalized;
-				iTween.MoveTo(this.mainCameraTransform.gameObject, b, 2f);
+				Vector3 viewDirection = (focusPoint - this.mainCameraTransform.position).normalized;
+				Vector3 cameraTarget = focusPoint - 3f * viewDirection;
+				iTween.MoveTo(this.mainCameraTransform.gameObject, cameraTarget, EFFECT_KICK_IN_DURATION);
 			}
 		}
 		// A hat or grasshopper mode ends the effect automatically; otherwise the player gets the
@@ -253,8 +253,8 @@ public class GameOverEffect : MonoSingleton<GameOverEffect>
 	/// </summary>
 	public void Finish()
 	{
-		Vector3 empty = Vector3.zero;
-		Vector3 vector = Vector3.zero;
+		Vector3 hatStart = Vector3.zero;
+		Vector3 hatTarget = Vector3.zero;
 		if (this.obstacleTransform != null)
 		{
 			MonoSingleton<SpawningElements>.Instance.DespawnAllObstacles(this.obstacleTransform.gameObject);
@@ -266,27 +266,27 @@ public class GameOverEffect : MonoSingleton<GameOverEffect>
 		switch (this.GameOverReason)
 		{
 		case GameOverEffect.EGameOverReasons.BigCrocodile:
-			empty = new Vector3(this.crocodile.m_cachedTransform.position.x, 1.5f, this.crocodile.m_cachedTransform.position.z + 4.8f);
-			vector = new Vector3(this.crocodile.m_cachedTransform.position.x, 0.15f, this.crocodile.m_cachedTransform.position.z + 3.72f);
+			hatStart = new Vector3(this.crocodile.m_cachedTransform.position.x, 1.5f, this.crocodile.m_cachedTransform.position.z + 4.8f);
+			hatTarget = new Vector3(this.crocodile.m_cachedTransform.position.x, 0.15f, this.crocodile.m_cachedTransform.position.z + 3.72f);
 			break;
 		case GameOverEffect.EGameOverReasons.SmallCrocodile:
-			empty = new Vector3(this.frog.m_transform.position.x, this.frog.m_transform.position.y + 4.5f, this.frog.m_transform.position.z + 3.5f);
-			vector = new Vector3(this.obstacleTransform.position.x, 0.3f, this.obstacleTransform.position.z - 1.8f);
+			hatStart = new Vector3(this.frog.m_transform.position.x, this.frog.m_transform.position.y + 4.5f, this.frog.m_transform.position.z + 3.5f);
+			hatTarget = new Vector3(this.obstacleTransform.position.x, 0.3f, this.obstacleTransform.position.z - 1.8f);
 			break;
 		case GameOverEffect.EGameOverReasons.Wood:
-			empty = new Vector3(this.frog.m_transform.position.x, this.frog.m_transform.position.y + 4.5f, this.frog.m_transform.position.z + 3.5f);
-			vector = this.frog.m_transform.position;
+			hatStart = new Vector3(this.frog.m_transform.position.x, this.frog.m_transform.position.y + 4.5f, this.frog.m_transform.position.z + 3.5f);
+			hatTarget = this.frog.m_transform.position;
 			break;
 		}
 		// The hat is re-shown and placed at its start point before the tween so it falls from
 		// there.
 		this.sombreroHat.active = true;
 		this.sombreroHatTransform.eulerAngles = new Vector3(270f, 0f, 0f);
-		this.sombreroHatTransform.position = empty;
+		this.sombreroHatTransform.position = hatStart;
 		iTween.MoveTo(this.sombreroHat, iTween.Hash(new object[]
 		{
 			"position",
-			vector,
+			hatTarget,
 			"time",
 			0.2f,
 			"oncomplete",
@@ -310,23 +310,23 @@ public class GameOverEffect : MonoSingleton<GameOverEffect>
 		this.sombreroHatTransform.parent = null;
 		this.frog.hasHat = false;
 		this.frog.frogHeadGearController.SetCurrentHeaddressActive(true);
-		Vector3 vector = Vector3.zero;
+		Vector3 hatTarget = Vector3.zero;
 		switch (this.GameOverReason)
 		{
 		case GameOverEffect.EGameOverReasons.BigCrocodile:
-			vector = new Vector3(this.frog.m_transform.position.x, 0f, this.frog.m_transform.position.z - 1f);
+			hatTarget = new Vector3(this.frog.m_transform.position.x, 0f, this.frog.m_transform.position.z - 1f);
 			break;
 		case GameOverEffect.EGameOverReasons.SmallCrocodile:
-			vector = new Vector3(this.obstacleTransform.position.x, 0.5f, this.obstacleTransform.position.z - 2f);
+			hatTarget = new Vector3(this.obstacleTransform.position.x, 0.5f, this.obstacleTransform.position.z - 2f);
 			break;
 		case GameOverEffect.EGameOverReasons.Wood:
-			vector = new Vector3(this.frog.m_transform.position.x, 0.5f, this.obstacleTransform.position.z - 2f);
+			hatTarget = new Vector3(this.frog.m_transform.position.x, 0.5f, this.obstacleTransform.position.z - 2f);
 			break;
 		}
 		iTween.MoveTo(this.sombreroHat, iTween.Hash(new object[]
 		{
 			"position",
-			vector,
+			hatTarget,
 			"time",
 			0.35f,
 			"oncomplete",

@@ -19,27 +19,27 @@ public class GameSpeedController : MonoSingleton<GameSpeedController>
     [SerializeField]
     private float touchSpeedupSmoothingTime = 2f;
 	
-	private Transform m_cameraCameraTransform;
+	private Transform m_cameraTransform;
 	private float m_remainingRecoveryTime;
     private float m_touchPressedSmoothingProgress;
 
     private void Start()
 	{
-		m_cameraCameraTransform = Camera.main.transform;
+		m_cameraTransform = Camera.main.transform;
         OnReset();
 	}
 
     private void Update()
 	{
-		float z = this.m_cameraCameraTransform.position.z;	
+		float z = this.m_cameraTransform.position.z;	
 		// Only scales while time is running (above 0.5), so a frozen timeScale set elsewhere is
 		// left alone.
 		if (Time.timeScale > 0.5f)
 		{
-			float num = 1f;
+			float speed = 1f;
 			if (MonoSingleton<Frog>.Instance.isLevelStarted && !MonoSingleton<GameMenu>.Instance.GameIsPaused)
 			{
-				num = m_speedCurve.Evaluate(z);
+				speed = m_speedCurve.Evaluate(z);
 				if (m_remainingRecoveryTime > 0f)
 				{
 					m_remainingRecoveryTime -= Time.deltaTime;
@@ -50,17 +50,17 @@ public class GameSpeedController : MonoSingleton<GameSpeedController>
 					// After a paid sombrero, speed ramps back linearly from 1x to the curve value
 					// over recoveryTimeSeconds; e.g. 5 of 15 s left gives one third of the way
 					// from 1 to the curve value.
-					num = Mathf.Lerp(1f, num, (recoveryTimeSeconds - m_remainingRecoveryTime) / recoveryTimeSeconds);
+					speed = Mathf.Lerp(1f, speed, (recoveryTimeSeconds - m_remainingRecoveryTime) / recoveryTimeSeconds);
 				}
 				var skinDescriptor = MonoSingleton<FrogSelector>.Instance.GetSkinDescriptorByIndex((byte)StoreInterface.instance.GetCurrentSkin());
 				float speedCoefficient = skinDescriptor.speedCoefficient;
-				num *= speedCoefficient;
+				speed *= speedCoefficient;
 				CheckPress();
-				// At full progress the speed is num × 1.5; the progress moves smoothly between 0
+				// At full progress the speed is multiplied by 1.5; the progress moves smoothly between 0
 				// and 1 over touchSpeedupSmoothingTime.
-				num = Mathf.Lerp(num, num = num * touchSpeedupMultiplier, m_touchPressedSmoothingProgress);
+				speed = Mathf.Lerp(speed, speed * touchSpeedupMultiplier, m_touchPressedSmoothingProgress);
 			}
-            Time.timeScale = num;
+            Time.timeScale = speed;
 		}
     }
 

@@ -38,17 +38,15 @@ public class SDPriceableButton : MonoBehaviour {
 	private void OnPress(bool isPressed)
 	{
 		if (!inSaveMe) {
-			GameMenu instance = MonoSingleton<GameMenu>.Instance;
-			instance.SetStoreHorizontalScrollerEnableStateIfNeeded(!isPressed);
+			MonoSingleton<GameMenu>.Instance.SetStoreHorizontalScrollerEnableStateIfNeeded(!isPressed);
 		}
 	}
 
 	private void OnClick() {
 		if (!inSaveMe) {
-			GameMenu instance = MonoSingleton<GameMenu>.Instance;
 			// Store clicks are ignored while the store does not allow interaction; the save-me
 			// dialog skips this check.
-			if (!instance.InteractionInStoreAllowed()) {
+			if (!MonoSingleton<GameMenu>.Instance.InteractionInStoreAllowed()) {
 				return;
 			}
 		}
@@ -100,14 +98,10 @@ public class SDPriceableButton : MonoBehaviour {
 	{
 		//You have enough coins?
 		if (StoreInterface.instance.GetCoinsCount() >= this.itemPrice) {
-			GameMenu instance = MonoSingleton<GameMenu>.Instance;
-			instance.storeConfirmationDialog.Open(callback);
-			return;
+			MonoSingleton<GameMenu>.Instance.storeConfirmationDialog.Open(callback);
 		} else {
 			//If not show how much u need.
-			GameMenu instance = MonoSingleton<GameMenu>.Instance;
-			instance.purchaseCoinsDialog.Open();
-			return;
+			MonoSingleton<GameMenu>.Instance.purchaseCoinsDialog.Open();
 		}
 	}
 }

@@ -94,19 +94,16 @@ public class SDUpgradableSubsection : MonoBehaviour
 		//If enough money, purch it showed
 		if (StoreInterface.instance.GetCoinsCount() >= this.m_price)
 		{
-			GameMenu gameMenu = MonoSingleton<GameMenu>.Instance;
 			// The coin check is done before confirming; the purchase itself runs only if the
 			// player confirms.
-			gameMenu.storeConfirmationDialog.Open(delegate
+			MonoSingleton<GameMenu>.Instance.storeConfirmationDialog.Open(delegate
 			{
 				StoreInterface.instance.PurchaseNextUpgrade(this.baseItemId);
 			});
 			return;
 		}
 
-		GameMenu gameMenu2 = MonoSingleton<GameMenu>.Instance;
-		gameMenu2.purchaseCoinsDialog.Open();
-		return;
+		MonoSingleton<GameMenu>.Instance.purchaseCoinsDialog.Open();
 	}
 
 	private void OnProductUpgradePurchased()
@@ -119,13 +116,13 @@ public class SDUpgradableSubsection : MonoBehaviour
 	//the best idea, just update data
 	private void RefreshData()
 	{
-		string text = null;
-		string text2 = null;
+		string titleKey = null;
+		string descriptionKey = null;
 		//no more upgrade available
 		if (this.m_nextUpgradeItemId == StoreAssets.EAllItemIds.NONE)
 		{
-			text = string.Format(SDUpgradableSubsection.LOCALIZATION_KEY_TITLE, this.baseItemId.ToString());
-			text2 = string.Format(SDUpgradableSubsection.LOCALIZATION_KEY_DESCRIPTION, this.baseItemId.ToString());
+			titleKey = string.Format(SDUpgradableSubsection.LOCALIZATION_KEY_TITLE, this.baseItemId.ToString());
+			descriptionKey = string.Format(SDUpgradableSubsection.LOCALIZATION_KEY_DESCRIPTION, this.baseItemId.ToString());
 			if (this.buyButton.active)
 			{
 				this.buyButton.SetActiveRecursively(false);
@@ -140,11 +137,11 @@ public class SDUpgradableSubsection : MonoBehaviour
 		//available, offer player
 		{
 			// Keys and the price come from the next upgrade's id, e.g. "STORE_{id}_DESCRIPTION".
-			string text3 = this.m_nextUpgradeItemId.ToString();
-			text = string.Format(SDUpgradableSubsection.LOCALIZATION_KEY_TITLE, text3);
-			text2 = string.Format(SDUpgradableSubsection.LOCALIZATION_KEY_DESCRIPTION, text3);
+			string nextUpgradeId = this.m_nextUpgradeItemId.ToString();
+			titleKey = string.Format(SDUpgradableSubsection.LOCALIZATION_KEY_TITLE, nextUpgradeId);
+			descriptionKey = string.Format(SDUpgradableSubsection.LOCALIZATION_KEY_DESCRIPTION, nextUpgradeId);
 			//soomla price
-			this.m_price = StoreInterface.instance.GetPrice(text3);
+			this.m_price = StoreInterface.instance.GetPrice(nextUpgradeId);
 			this.priceLabel.text = this.m_price.ToString();
 			this.priceLabel_shadow.text = this.priceLabel.text;
 			if (!this.buyButton.active)
@@ -158,9 +155,9 @@ public class SDUpgradableSubsection : MonoBehaviour
 		}
 
 		//write data to widgets
-		this.titleLabel.text = Language.Get(text);
+		this.titleLabel.text = Language.Get(titleKey);
 		this.titleLabel_shadow.text = this.titleLabel.text;
-		this.descriptionLabel.text = Language.Get(text2);
+		this.descriptionLabel.text = Language.Get(descriptionKey);
 		this.RefreshUpgradeIndicator();
 	}
 	

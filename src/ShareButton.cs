@@ -36,7 +36,7 @@ public class ShareButton : MonoBehaviour
 
 	public void CheckAvailability()
 	{
-		this.m_mainIcon.spriteName = ((!this.IsAvailable()) ? this.m_disabledSpriteName : this.m_enabledSpriteName);
+		this.m_mainIcon.spriteName = (this.IsAvailable() ? this.m_enabledSpriteName : this.m_disabledSpriteName);
 	}
 
 	protected void OnEnable()

@@ -17,23 +17,23 @@ public class SpeedRay : MonoBehaviour
 	
 	private void Awake()
 	{
-		MeshRenderer componentInChildren = base.GetComponentInChildren<MeshRenderer>();
-		if (componentInChildren == null)
+		MeshRenderer meshRenderer = base.GetComponentInChildren<MeshRenderer>();
+		if (meshRenderer == null)
 		{
 			throw new ArgumentNullException("renderer");
 		}
-		this.m_mat = componentInChildren.material;
+		this.m_mat = meshRenderer.material;
 		this.m_matColor = this.m_mat.GetColor(SHADER_COLOR_NAME);
 	}
 
 	private void Update()
 	{
 		//need this, for animation
-		this.m_alphaCurrent += (this.m_currentDirection ? 1 : -1) * 5f * Time.deltaTime;
+		this.m_alphaCurrent += (this.m_currentDirection ? 1 : -1) * SHADER_ALPHA_ANIMATION_SPEED * Time.deltaTime;
 		// On reaching an end the alpha is clamped to exactly 0 or 1 before the direction flips.
 		if ((this.m_currentDirection && this.m_alphaCurrent >= 1f) || (!this.m_currentDirection && this.m_alphaCurrent <= 0f))
 		{
-			this.SetAlpha((!this.m_currentDirection) ? 0 : 1);
+			this.SetAlpha(this.m_currentDirection ? 1 : 0);
 			// A stop request takes effect only at the end of a fade-out, so a ray is never cut off
 			// while visible.
 			if (this.m_stop && !this.m_currentDirection)

@@ -12,7 +12,7 @@ public class SpeedRays : MonoSingleton<SpeedRays>
 	
 	public SpeedRay speedRayPrefab;
 	private bool m_isPlaying;
-	private SpeedRay[] m_rays = new SpeedRay[60];
+	private SpeedRay[] m_rays = new SpeedRay[RAYS_COUNT];
 
 	
 	private void Start()
@@ -23,33 +23,33 @@ public class SpeedRays : MonoSingleton<SpeedRays>
 		}
 		//some camera mathematic
 		//arrangement speed rays around camera
-		Camera mainCameraCamera = Camera.mainCamera;
-		Transform transform = Camera.mainCamera.transform;
-		Transform transform2 = base.transform;
+		Camera mainCamera = Camera.mainCamera;
+		Transform cameraTransform = mainCamera.transform;
+		Transform raysParent = base.transform;
 		// Screen corners are projected at the rays' distance from the camera, so the rays sit on
 		// the visible screen border.
-		float num = Vector3.Distance(transform.position, transform2.position);
-		Vector3 vector = mainCameraCamera.ScreenToWorldPoint(new Vector3(0f, 0f, num));
-		Vector3 vector2 = mainCameraCamera.ScreenToWorldPoint(new Vector3(0f, (float)mainCameraCamera.pixelHeight, num));
-		Vector3 vector3 = mainCameraCamera.ScreenToWorldPoint(new Vector3((float)mainCameraCamera.pixelWidth, 0f, num));
-		Vector3 vector4 = mainCameraCamera.ScreenToWorldPoint(new Vector3((float)mainCameraCamera.pixelWidth, (float)mainCameraCamera.pixelHeight, num));
+		float distanceToCamera = Vector3.Distance(cameraTransform.position, raysParent.position);
+		Vector3 leftBottom = mainCamera.ScreenToWorldPoint(new Vector3(0f, 0f, distanceToCamera));
+		Vector3 leftTop = mainCamera.ScreenToWorldPoint(new Vector3(0f, mainCamera.pixelHeight, distanceToCamera));
+		Vector3 rightBottom = mainCamera.ScreenToWorldPoint(new Vector3(mainCamera.pixelWidth, 0f, distanceToCamera));
+		Vector3 rightTop = mainCamera.ScreenToWorldPoint(new Vector3(mainCamera.pixelWidth, mainCamera.pixelHeight, distanceToCamera));
 		// The rays point at a spot 80% up the screen, centered horizontally.
-		Vector3 vector5 = mainCameraCamera.ScreenToWorldPoint(new Vector3((float)mainCameraCamera.pixelWidth / 2f, (float)mainCameraCamera.pixelHeight * 0.8f, num));
+		Vector3 focusPoint = mainCamera.ScreenToWorldPoint(new Vector3(mainCamera.pixelWidth / 2f, mainCamera.pixelHeight * 0.8f, distanceToCamera));
 		for (int i = 0; i < this.m_rays.Length; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.speedRayPrefab.gameObject) as GameObject;
-			Transform transform3 = gameObject.transform;
-			transform3.parent = transform2;
-			transform3.position = this.SelectRayPosition(vector, vector2, vector3, vector4);
-			Vector3 vector6 = vector5 - transform3.position;
+			GameObject rayObject = UnityEngine.Object.Instantiate(this.speedRayPrefab.gameObject) as GameObject;
+			Transform rayTransform = rayObject.transform;
+			rayTransform.parent = raysParent;
+			rayTransform.position = this.SelectRayPosition(leftBottom, leftTop, rightBottom, rightTop);
+			Vector3 toFocusPoint = focusPoint - rayTransform.position;
 			// Each ray faces the camera's forward and has its up axis toward the focus point.
-			transform3.rotation = Quaternion.LookRotation(transform.forward, vector6);
+			rayTransform.rotation = Quaternion.LookRotation(cameraTransform.forward, toFocusPoint);
 			// Scale is 0.5 to 0.8 of the distance to the focus point; at 10 units away, 5 to 8.
-			float num2 = UnityEngine.Random.Range(0.5f, 0.8f) * vector6.magnitude;
-			transform3.localScale = new Vector3(num2, num2, num2);
-			this.m_rays[i] = gameObject.GetComponent<SpeedRay>();
+			float scale = UnityEngine.Random.Range(SCALE_MIN, SCALE_MAX) * toFocusPoint.magnitude;
+			rayTransform.localScale = new Vector3(scale, scale, scale);
+			this.m_rays[i] = rayObject.GetComponent<SpeedRay>();
 			// The rays are made once and kept inactive until Show.
-			gameObject.SetActiveRecursively(false);
+			rayObject.SetActiveRecursively(false);
 		}
 	}
 	

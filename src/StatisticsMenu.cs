@@ -57,7 +57,6 @@ public class StatisticsMenu : SDAnimatedMenu
 		
 		this.titleInitialPosition = this.titleBoardTr.localPosition;
 		this.EstablishTitlePosition();
-		return;
 
 	}
 	
@@ -99,7 +98,7 @@ public class StatisticsMenu : SDAnimatedMenu
 		//for nice scrolling
 		this.switchingMode = true;
 		this.tweenPosition.from.x = this.sectionsRootTransform.localPosition.x;
-		this.tweenPosition.to.x = -this.gameMenu.pageStep_x * (float)buttonNumber;
+		this.tweenPosition.to.x = -this.gameMenu.pageStep_x * buttonNumber;
 		this.tweenPosition.Reset();
 		this.tweenPosition.Play(true);
 		// The button number is cast directly to the enum, so button order must match History = 0,
@@ -133,27 +132,27 @@ public class StatisticsMenu : SDAnimatedMenu
 	private void AdjustDraggableCamera(bool afterSwitch)
 	{
 		UIDraggableCamera statistic_draggableCamera = this.gameMenu.statistic_draggableCamera;
-		Transform transform = this.sectionsTransforms[(int)this.sectionName];
+		Transform sectionTransform = this.sectionsTransforms[(int)this.sectionName];
 		if (!afterSwitch)
 		{
 			// Before the slide, the section takes the camera's scroll offset, so the content seen
 			// does not jump when dragging is disabled.
-			float num = statistic_draggableCamera.transform.localPosition.y - this.gameMenu.statistics_draggableCameraInitialPos_y;
-			transform.localPosition = new Vector3(transform.localPosition.x, num, transform.localPosition.z);
+			float scrollOffset = statistic_draggableCamera.transform.localPosition.y - this.gameMenu.statistics_draggableCameraInitialPos_y;
+			sectionTransform.localPosition = new Vector3(sectionTransform.localPosition.x, scrollOffset, sectionTransform.localPosition.z);
 			this.gameMenu.statistics_interactionObject.SetActiveRecursively(false);
 			statistic_draggableCamera.enabled = false;
 			statistic_draggableCamera.rootForBounds = transform;
 			// The spring is stopped so it can't move the camera while the section slides.
-			SpringPosition component = statistic_draggableCamera.GetComponent<SpringPosition>();
-			if (component != null)
+			SpringPosition springPosition = statistic_draggableCamera.GetComponent<SpringPosition>();
+			if (springPosition != null)
 			{
-				component.enabled = false;
+				springPosition.enabled = false;
 			}
 		}
 		else
 		{
 			// After the slide, the offset is moved back to the camera through the camera reset.
-			transform.localPosition = new Vector3(transform.localPosition.x, 0f, transform.localPosition.z);
+			sectionTransform.localPosition = new Vector3(sectionTransform.localPosition.x, 0f, sectionTransform.localPosition.z);
 			this.gameMenu.ResetDraggableCameraValues(statistic_draggableCamera);
 			this.gameMenu.statistics_interactionObject.SetActiveRecursively(true);
 			statistic_draggableCamera.enabled = true;

@@ -18,21 +18,21 @@ public class StatisticsRunsContainer : MonoBehaviour
 	private void Refresh()
 	{
 		ICollection<LocalRunsHistory.RunData> bestRuns = MonoSingleton<LocalRunsHistoryScript>.Instance.GetBestRuns();
-		int num = 0;
-		foreach (LocalRunsHistory.RunData current in bestRuns)
+		int row = 0;
+		foreach (LocalRunsHistory.RunData run in bestRuns)
 		{
 			// Runs beyond the number of rows are dropped; rows without a run are cleared below.
-			if (num >= this.m_items.Length)
+			if (row >= this.m_items.Length)
 			{
 				break;
 			}
-			this.m_items[num].SetRunData(current, num + 1);
-			num++;
+			this.m_items[row].SetRunData(run, row + 1);
+			row++;
 		}
-		while (num < this.m_items.Length)
+		while (row < this.m_items.Length)
 		{
-			this.m_items[num].SetEmpty();
-			num++;
+			this.m_items[row].SetEmpty();
+			row++;
 		}
 	}
 }

@@ -12,10 +12,10 @@ public static class TutorialState {
 	
 	public static bool TutorialSeen {
 		get {
-			return PlayerPrefs.GetInt(TUTORIAL_SEEN_KEY, (int)0) == (int)1;
+			return PlayerPrefs.GetInt(TUTORIAL_SEEN_KEY, 0) == 1;
 		}
 		set {
-			PlayerPrefs.SetInt(TUTORIAL_SEEN_KEY, (!value) ? ((int)0) : ((int)1));
+			PlayerPrefs.SetInt(TUTORIAL_SEEN_KEY, value ? 1 : 0);
 			PlayerPrefs.Save();
 			// Clearing the flag also marks every section incomplete in memory so the tutorial
 			// replays; setting it leaves the sections as they are.
@@ -520,11 +520,11 @@ public class TutorialController : MonoSingleton<TutorialController> {
 		var labels = tutorialsLabelsRootTransform.GetComponentsInChildren<UILabel>(false);
 		if (labels != null)
 		{
-			foreach (var spr in labels)
+			foreach (var label in labels)
 			{
-				if (spr.enabled)
+				if (label.enabled)
 				{
-					spr.enabled = false;
+					label.enabled = false;
 				}
 			}
 		}
@@ -549,11 +549,11 @@ public class TutorialController : MonoSingleton<TutorialController> {
 		var labels = tutorialsLabelsRootTransform.GetComponentsInChildren<UILabel>(true);
 		if (labels != null)
 		{
-			foreach (var spr in labels)
+			foreach (var label in labels)
 			{
-				if (!spr.enabled)
+				if (!label.enabled)
 				{
-					spr.enabled = true;
+					label.enabled = true;
 				}
 			}
 		}
