@@ -20,7 +20,7 @@ public class BonusSombreroController : MonoSingleton<BonusSombreroController>
     private bool m_lastGameoverTimestampInitied = false;
     private DateTime m_lastGameoverTimestamp;
     
-    private bool isFirstTimeLaunched
+    private bool wasLaunchedBefore
     {
         get
         {
@@ -36,10 +36,10 @@ public class BonusSombreroController : MonoSingleton<BonusSombreroController>
     private void Start()
     {
         CheckGiveFreeSombrero();
-        if (!isFirstTimeLaunched)
+        if (!wasLaunchedBefore)
         {
             StoreInterface.instance.GiveFreeHats(GIVE_HATS_ON_FIRST_LAUNCH);
-            isFirstTimeLaunched = true;
+            wasLaunchedBefore = true;
         }
     }
 

@@ -45,13 +45,13 @@ public class ClothingStore : MonoBehaviour
 	
 	private Transform InstantiateAndRoot(GameObject prefab, Transform root)
 	{
-		GameObject gameObject = Instantiate(prefab) as GameObject;
-		gameObject.SetActiveRecursively(false);
+		GameObject instance = Instantiate(prefab) as GameObject;
+		instance.SetActiveRecursively(false);
 		
-        Transform transform = gameObject.transform;
-        transform.parent = root;
+        Transform instanceTransform = instance.transform;
+        instanceTransform.parent = root;
 		
-		return transform;
+		return instanceTransform;
 	}
 	
 	private void Start()

@@ -175,11 +175,11 @@ public class DangerSignController : MonoSingleton<DangerSignController>
     {
         int allowedCount = GetAllowedJumpCount();
 
-        float s = (float)(m_lastPlatformJumpsCount - 1) / allowedCount;
+        float usedFraction = (float)(m_lastPlatformJumpsCount - 1) / allowedCount;
 
-        fillForeground.fillAmount = s;
+        fillForeground.fillAmount = usedFraction;
         float width = fillForeground.cachedTransform.localScale.x;
-        dangerSign.cachedTransform.localPosition = new Vector3(-width / 2f + width * s, dangerSign.cachedTransform.localPosition.y, dangerSign.cachedTransform.localPosition.z);
+        dangerSign.cachedTransform.localPosition = new Vector3(-width / 2f + width * usedFraction, dangerSign.cachedTransform.localPosition.y, dangerSign.cachedTransform.localPosition.z);
     }
 
     /// <summary>

@@ -22,8 +22,8 @@ public class DistanceSignSpawner : MonoBehaviour
 
     private const int PREFAB_POOL_COUNT = 30;
 
-    private const int LOAD_ACHIEVEMENTS_COUNT_PACK = 100;
-    private const float QUERY_ACHIEVEMENTS_BETWEEN_SEC = 1f;
+    private const int LOAD_SCORES_COUNT_PACK = 100;
+    private const float QUERY_SCORES_BETWEEN_SEC = 1f;
     private const int LOAD_MAX_SCORES = 20480;
     private const int MAX_SCORES_CACHE_SIZE = 20280;
     
@@ -118,7 +118,7 @@ public class DistanceSignSpawner : MonoBehaviour
 
     private void SpawnSignsNames(float spawnFrom)
     {
-        float slowest = spawnFrom + SpawnZMin;
+        float spawnTo = spawnFrom + SpawnZMin;
 
         for (int i = 0; i < m_distances.Count; i++)
         {
@@ -131,7 +131,7 @@ public class DistanceSignSpawner : MonoBehaviour
                 continue;
             }
 
-            if (entry.value >= slowest)
+            if (entry.value >= spawnTo)
             {
                 break;
             }
@@ -139,15 +139,15 @@ public class DistanceSignSpawner : MonoBehaviour
             SpawnSign(entry.value, entry.userName, true);
         }
 
-        m_lastSpawnedZDistanceNames = slowest;
+        m_lastSpawnedZDistanceNames = spawnTo;
     }
 
     private void SpawnSignsDistances(float spawnFrom)
     {
-        float toUnit = spawnFrom + SpawnZMin;
+        float spawnTo = spawnFrom + SpawnZMin;
 
         // The window is stepped in 10 m increments, so at most one marker is placed per step.
-        for (float z = spawnFrom; z < toUnit; z += 10)
+        for (float z = spawnFrom; z < spawnTo; z += 10)
         {
             int distance = (int) m_distSignEnum.Current;
             if (z > distance)
@@ -157,7 +157,7 @@ public class DistanceSignSpawner : MonoBehaviour
             }
         }
 
-        m_lastSpawnedZDistanceDist = toUnit;
+        m_lastSpawnedZDistanceDist = spawnTo;
     }
 
     /// <summary>
@@ -166,7 +166,7 @@ public class DistanceSignSpawner : MonoBehaviour
     private IEnumerator SpawnSignDistancesEnum()
     {
         yield return 50;       
-        yield return LOAD_ACHIEVEMENTS_COUNT_PACK;        
+        yield return 100;        
 
         int nextSpawnPoint = 0;
         while (true)
@@ -185,7 +185,7 @@ public class DistanceSignSpawner : MonoBehaviour
     {
         while (!GameCenter.Instance.isAuthenticated)
         {
-            yield return new WaitForSeconds(QUERY_ACHIEVEMENTS_BETWEEN_SEC);
+            yield return new WaitForSeconds(QUERY_SCORES_BETWEEN_SEC);
         }
         
         // Game Center ranks are 1-based.
@@ -195,16 +195,16 @@ public class DistanceSignSpawner : MonoBehaviour
 
         while (true)
         {
-            if (Time.realtimeSinceStartup < lastQueriedTime + QUERY_ACHIEVEMENTS_BETWEEN_SEC)
+            if (Time.realtimeSinceStartup < lastQueriedTime + QUERY_SCORES_BETWEEN_SEC)
             {
-                yield return new WaitForSeconds(QUERY_ACHIEVEMENTS_BETWEEN_SEC + 0.1f);
+                yield return new WaitForSeconds(QUERY_SCORES_BETWEEN_SEC + 0.1f);
             }
             if (stop)
             {
                 break;
             }
             
-            GameCenter.Instance.GetLeaderboardsScore(loadedCount, LOAD_ACHIEVEMENTS_COUNT_PACK, (scores) =>
+            GameCenter.Instance.GetLeaderboardsScore(loadedCount, LOAD_SCORES_COUNT_PACK, (scores) =>
                                                      {
                                                          if (scores.Length == 0)
                                                          {
@@ -220,7 +220,7 @@ public class DistanceSignSpawner : MonoBehaviour
                                                          }
                                                      });
 
-            loadedCount += LOAD_ACHIEVEMENTS_COUNT_PACK;
+            loadedCount += LOAD_SCORES_COUNT_PACK;
             lastQueriedTime = Time.realtimeSinceStartup;
         }
     }

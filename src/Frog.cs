@@ -222,11 +222,11 @@ public partial class Frog : MonoSingleton<Frog> {
     void Update() {
         if(isLevelStarted) {
             float vel_x = m_rigidbody.velocity.x;
-            float t_z = Mathf.Atan(vel_x);
+            float lean = Mathf.Atan(vel_x);
             // Banks and yaws the body from sideways speed. atan keeps the lean bounded: the yaw
             // never exceeds about 18.8 degrees and the roll about 15.7 degrees.
-            Vector3 t_vel = new Vector3(m_transform.eulerAngles.x, t_z * 12f, -t_z * 10f);
-            m_transform.eulerAngles = MathfUtils.LerpAngle(m_transform.eulerAngles, t_vel, 0.3f);
+            Vector3 targetEulerAngles = new Vector3(m_transform.eulerAngles.x, lean * 12f, -lean * 10f);
+            m_transform.eulerAngles = MathfUtils.LerpAngle(m_transform.eulerAngles, targetEulerAngles, 0.3f);
             if(landingSpotMode) {
                 landingSpotTransform.position = new Vector3(m_transform.position.x, landingSpotTransform.position.y, landingSpotTransform.position.z);
             }
@@ -352,10 +352,10 @@ public partial class Frog : MonoSingleton<Frog> {
             jumpWasJust = false;
         }
         if(!tunedLegsPosition && mode == Mode.Normal) {
-            float minDist = 0f;
-            if(lastPlatform != null) { minDist = lastPlatform.frogReturnToY; }
-            if(rightLegTransform.position.y < minDist) {
-                m_transform.Translate(0, minDist - rightLegTransform.position.y, 0);
+            float minLegY = 0f;
+            if(lastPlatform != null) { minLegY = lastPlatform.frogReturnToY; }
+            if(rightLegTransform.position.y < minLegY) {
+                m_transform.Translate(0, minLegY - rightLegTransform.position.y, 0);
             } else {
                 tunedLegsPosition = true;
             }
@@ -631,8 +631,8 @@ public partial class Frog : MonoSingleton<Frog> {
     void TuneLandingSpot() {
         // Ballistic apex: the time to the top is vy / g. With vy 4 and g 9.81 that is about 0.41 s
         // and the peak gain is about 0.82 units above the current y.
-        float timeToJump = m_rigidbody.velocity.y / -Physics.gravity.y;
-        float height = m_rigidbody.velocity.y * timeToJump + 0.5f * Physics.gravity.y * Mathf.Pow(timeToJump, 2);
+        float timeToApex = m_rigidbody.velocity.y / -Physics.gravity.y;
+        float height = m_rigidbody.velocity.y * timeToApex + 0.5f * Physics.gravity.y * Mathf.Pow(timeToApex, 2);
         height += m_transform.position.y;
         float totalJumpTime = 0;
         if(mode == Mode.DuckOrDragonfly) {
@@ -655,7 +655,7 @@ public partial class Frog : MonoSingleton<Frog> {
             // Fall time from the apex to y 0, sqrt(2h / g); the landing marker assumes the water
             // surface is at y 0.
             float timeFromAirToGround = Mathf.Sqrt(2 * height / -Physics.gravity.y);
-            totalJumpTime = timeToJump + timeFromAirToGround;
+            totalJumpTime = timeToApex + timeFromAirToGround;
         }
         landingOffset_z = m_rigidbody.velocity.z * totalJumpTime;
         landingOrigin_z = m_transform.position.z;
@@ -1026,20 +1026,20 @@ public partial class Frog : MonoSingleton<Frog> {
     }
 
     WoodObstacle FindWoodObstacleForDivingUnder() {
-        ICollection<PoolDetector> prefabs = MonoSingleton<SpawningElements>.Instance.GetActiveWoodObstaclesList();
+        ICollection<PoolDetector> activeWoods = MonoSingleton<SpawningElements>.Instance.GetActiveWoodObstaclesList();
         Bounds frogBounds = m_bodyCollider.bounds;
-        foreach(PoolDetector prefab in prefabs) {
+        foreach(PoolDetector wood in activeWoods) {
             // Only wood ahead of the frog whose dive bounds overlap the body counts; the first
             // match in list order is used.
-            if(m_transform.position.z < prefab.transform.position.z) {
-                WoodObstacle prefab_WoodObstacle =  prefab.GetComponent<WoodObstacle>();
-                if(prefab_WoodObstacle == null) {
+            if(m_transform.position.z < wood.transform.position.z) {
+                WoodObstacle woodObstacle =  wood.GetComponent<WoodObstacle>();
+                if(woodObstacle == null) {
                     // Every active wood prefab must carry a WoodObstacle.
-                    throw new System.ApplicationException(prefab.name + " prefab is missing a WoodObstacle script!");
+                    throw new System.ApplicationException(wood.name + " prefab is missing a WoodObstacle script!");
                 }
-                Bounds divingZone = prefab_WoodObstacle.GetDiveBoundsWorldSpace();
+                Bounds divingZone = woodObstacle.GetDiveBoundsWorldSpace();
                 if(divingZone.Intersects(frogBounds)) {
-                    return prefab_WoodObstacle;
+                    return woodObstacle;
                 }
             }
         }

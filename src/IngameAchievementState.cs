@@ -163,18 +163,18 @@ public class IngameAchievementState
 
         // Measured from the furthest Z rather than the current one, so a backwards landing on a
         // platform does not shrink the streak.
-        var traveledDistanceSinceLastLogReset = (m_frogLastZPos - m_frogNoMissStartZPos);
-        if (traveledDistanceSinceLastLogReset > 100 && !m_reportedJump100mNoMiss)
+        var noMissDistance = (m_frogLastZPos - m_frogNoMissStartZPos);
+        if (noMissDistance > 100 && !m_reportedJump100mNoMiss)
         {
             m_reportedJump100mNoMiss = true;
             GameCenter.Instance.SetAchievementCompleted(Achievement.Jump100mNoMiss);
         }
-        if (traveledDistanceSinceLastLogReset > 200 && !m_reportedJump200mNoMiss)
+        if (noMissDistance > 200 && !m_reportedJump200mNoMiss)
         {
             m_reportedJump200mNoMiss = true;
             GameCenter.Instance.SetAchievementCompleted(Achievement.Jump200mNoMiss);
         }
-        if (traveledDistanceSinceLastLogReset > 500 && !m_reportedJump500mNoMiss)
+        if (noMissDistance > 500 && !m_reportedJump500mNoMiss)
         {
             m_reportedJump500mNoMiss = true;
             GameCenter.Instance.SetAchievementCompleted(Achievement.Jump500mNoMiss);

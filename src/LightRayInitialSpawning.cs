@@ -23,11 +23,11 @@ public class LightRayInitialSpawning
 
         for (int i = 0; i < COUNT; ++i)
         {
-            SpawnSparkBug(prefabRot);
+            SpawnLightRays(prefabRot);
         }
     }
 
-    void SpawnSparkBug(Quaternion prefabRot)
+    void SpawnLightRays(Quaternion prefabRot)
     {
         Vector3 localPos = m_lightRaysPrefab.transform.localPosition;
         // The z stays in the -18 to -13 range.

@@ -30,7 +30,7 @@ public class Overlay : MonoBehaviour
         // menu pixel size.
         gameObject.active = false;
         float pixelSize = MonoSingleton<GameMenu>.Instance.mainMenu.GetPixelSize();
-        backgroundTransform.localScale = new Vector3((float)Screen.width * pixelSize, 1, (float)Screen.height * pixelSize);
+        backgroundTransform.localScale = new Vector3(Screen.width * pixelSize, 1, Screen.height * pixelSize);
 	}
 
     public void OnReset()

@@ -390,8 +390,8 @@ public class Platform : MonoBehaviour
                     Transform meshTransform = mainRenderer.transform;
                     // Axis perpendicular to both the jump direction and up, so the mesh tilts
                     // toward where the frog jumped.
-                    var inverTargetPosition = m_transform.InverseTransformPoint(Frog.Instance.transform.position);   // Direction of frog jump
-                    var rotationAxis = Vector3.Cross(inverTargetPosition, Vector3.up);  // Cross dir & up => we have vector, which will be pointed arounded
+                    var frogLocalPosition = m_transform.InverseTransformPoint(Frog.Instance.transform.position);   // Direction of frog jump
+                    var rotationAxis = Vector3.Cross(frogLocalPosition, Vector3.up);  // Cross dir & up => we have vector, which will be pointed arounded
                     var rotation = Quaternion.AngleAxis(-pitchRotationDegrees, rotationAxis);   // Angle, which is required to turn
 
                     m_tweenRotation.from = meshTransform.localRotation.eulerAngles;
@@ -407,8 +407,8 @@ public class Platform : MonoBehaviour
             case Type.Wood:
                 if (m_tweenRotation != null) {
                     Transform meshTransform = mainRenderer.transform;
-                    var inverTargetPosition = m_transform.InverseTransformPoint(Frog.Instance.transform.position);
-                    var rotationAxis = Vector3.Cross(inverTargetPosition, Vector3.up);
+                    var frogLocalPosition = m_transform.InverseTransformPoint(Frog.Instance.transform.position);
+                    var rotationAxis = Vector3.Cross(frogLocalPosition, Vector3.up);
                     var rotation = Quaternion.AngleAxis(-pitchRotationDegrees, rotationAxis);
 
                     m_tweenRotation.from = meshTransform.localRotation.eulerAngles;

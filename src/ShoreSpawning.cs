@@ -56,8 +56,8 @@ public class ShoreSpawning : MonoSingleton<ShoreSpawning> {
     }
     
     private void InitPools() {
-		m_shoreGrassPoolCollection = PoolManager.poolCollections["ShoreGrass"];
-		m_shorePlantsPoolCollection = PoolManager.poolCollections["ShorePlants"];
+		m_shoreGrassPoolCollection = PoolManager.poolCollections[PoolManager.POOL_COLLECTION_SHORE_GRASS];
+		m_shorePlantsPoolCollection = PoolManager.poolCollections[PoolManager.POOL_COLLECTION_SHORE_PLANTS];
 		
 		EnsureDespawnOnBehindCamera(cattailPrefab);
 		m_shoreGrassPoolCollection.AddPool(cattailPrefab, Mathf.RoundToInt(
@@ -145,22 +145,22 @@ public class ShoreSpawning : MonoSingleton<ShoreSpawning> {
 	
 	public void DespawnAllPlantsAroundPoint(Vector3 point, float radius) {
 		// Compares squared distances so no square root is needed; Y is ignored.
-		float radiusSqrt = radius * radius;
+		float radiusSquared = radius * radius;
 		System.Collections.Generic.ICollection<PoolDetector> detectors = m_shorePlantsPoolCollection.GetActiveObjects();
 		foreach (PoolDetector detector in detectors) {
-			float detectorSqrt = VectorUtils.getDistanceSquaredNoY(point, detector.transform.position);
-			if (detectorSqrt <= radiusSqrt) {
+			float distanceSquared = VectorUtils.getDistanceSquaredNoY(point, detector.transform.position);
+			if (distanceSquared <= radiusSquared) {
 				detector.pool.Deactivate(detector);
 			}
 		}
 	}
 
 	public void DespawnAllGrassAroundPoint(Vector3 point, float radius) {
-		float radiusSqrt = radius * radius;
+		float radiusSquared = radius * radius;
 		System.Collections.Generic.ICollection<PoolDetector> detectors = m_shoreGrassPoolCollection.GetActiveObjects();
 		foreach (PoolDetector detector in detectors) {
-			float detectorSqrt = VectorUtils.getDistanceSquaredNoY(point, detector.transform.position);
-			if (detectorSqrt <= radiusSqrt) {
+			float distanceSquared = VectorUtils.getDistanceSquaredNoY(point, detector.transform.position);
+			if (distanceSquared <= radiusSquared) {
 				detector.pool.Deactivate(detector);
 			}
 		}

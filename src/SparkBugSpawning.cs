@@ -42,7 +42,7 @@ public class SparkBugSpawning : MonoBehaviour
 		float avgSpawnDensity = ( SpawnZMinDensity + SpawnZMaxDensity ) / 2.0f;
 		// Smallest Z gap worth a spawn batch; with densities 1 and 3 it is 0.5 world units.
 		m_zDistanceSpawnEpsilon = 1.0f / avgSpawnDensity;
-		m_effectsCollection = PoolManager.poolCollections[ "Effects" ];
+		m_effectsCollection = PoolManager.poolCollections[ PoolManager.POOL_COLLECTION_EFFECTS ];
 
 		// Since we're mainly relying on pooling, pre-allocate pool basing on distance my multiplying with avg spawn density
 		m_effectsCollection.AddPool( sparkBugPrefabScript.gameObject, (int)( avgSpawnDensity * ( MaxZDistanceFromCam + ResetDistance ) * 1.75f  ) );
@@ -78,12 +78,12 @@ public class SparkBugSpawning : MonoBehaviour
 	{
 		// if z dist beetween last spawn z > z dist epsilon do
 		float maxZ = m_cameraTransform.position.z + MaxZDistanceFromCam;
-		float dt = maxZ - m_lastSpawnZ;
-		if( dt < m_zDistanceSpawnEpsilon )
+		float uncoveredZ = maxZ - m_lastSpawnZ;
+		if( uncoveredZ < m_zDistanceSpawnEpsilon )
 			return;
 
 		// The count scales with the strip length: a 2-unit strip gets 2 to 6 bugs.
-		int spawnCount = Mathf.RoundToInt( UnityEngine.Random.Range( dt * SpawnZMinDensity, dt * SpawnZMaxDensity ) );
+		int spawnCount = Mathf.RoundToInt( UnityEngine.Random.Range( uncoveredZ * SpawnZMinDensity, uncoveredZ * SpawnZMaxDensity ) );
 		for( int i = 0; i < spawnCount; ++i )
 		{
 			SpawnSparkBug( m_lastSpawnZ, maxZ );

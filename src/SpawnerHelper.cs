@@ -28,9 +28,9 @@ public static class SpawnerHelper
     {
         float maxXLeft = mainX - 1.3f;
         float maxXRight = mainX + 1.3f;
-        float renerXLength = maxXLeft - -2f;
+        float lengthLeftToMain = maxXLeft - -2f;
         float lengthRightToMain = 2f - maxXRight;
-        if (renerXLength > lengthRightToMain)
+        if (lengthLeftToMain > lengthRightToMain)
         {
             return Random.Range(-2f, maxXLeft);
         }

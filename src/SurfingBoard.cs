@@ -52,11 +52,11 @@ public class SurfingBoard : MonoBehaviour
 
     protected void FixedUpdate()
     {
-        float curOffset = m_curWaveOffset;
+        float prevOffset = m_curWaveOffset;
         m_curWaveOffset = calculateCurWaveOffset();
         // Only the change since the last step is applied, so the board bobs without drifting from
         // its base height.
-        ApplyWaveOffset(m_curWaveOffset - curOffset);
+        ApplyWaveOffset(m_curWaveOffset - prevOffset);
     }
 
     public void OnSpawn()
