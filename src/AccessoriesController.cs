@@ -93,11 +93,11 @@ public class AccessoriesController : MonoBehaviour
 	
 	public void SaveSubsectionMode(int mode)
 	{
-		PlayerPrefs.SetInt("AccessoriesSubsectionMode", mode);	
+		PlayerPrefs.SetInt(PlayerPrefKeys.STORE_ACCESSORIES_SUBSECTION_MODE, mode);	
 	}
 	
 	private int GetSubsectionMode()
 	{
-		return PlayerPrefs.GetInt("AccessoriesSubsectionMode");	
+		return PlayerPrefs.GetInt(PlayerPrefKeys.STORE_ACCESSORIES_SUBSECTION_MODE);	
 	}
 }

@@ -24,11 +24,11 @@ public class BonusSombreroController : MonoSingleton<BonusSombreroController>
     {
         get
         {
-            return PlayerPrefs.GetInt("code3", 0) == 1;
+            return PlayerPrefs.GetInt(PlayerPrefKeys.FIRST_LAUNCH, 0) == 1;
         }
         set
         {
-            PlayerPrefs.SetInt("code3", value? 1: 0);
+            PlayerPrefs.SetInt(PlayerPrefKeys.FIRST_LAUNCH, value? 1: 0);
             PlayerPrefs.Save();
         }
     }
@@ -48,7 +48,7 @@ public class BonusSombreroController : MonoSingleton<BonusSombreroController>
         if (!m_lastGameoverTimestampInitied)
         {   
             // A missing timestamp defaults to now, so no free hat is given on the very first run.
-            m_lastGameoverTimestamp = PlayerPrefKeys.GetTimestamp("code1", DateTime.Now);
+            m_lastGameoverTimestamp = PlayerPrefKeys.GetTimestamp(PlayerPrefKeys.BONUS_SOMBRERO_LAST_TIMESTAMP, DateTime.Now);
             m_lastGameoverTimestampInitied = true;
         }
     }
@@ -63,7 +63,7 @@ public class BonusSombreroController : MonoSingleton<BonusSombreroController>
     {
         m_lastGameoverTimestamp = DateTime.Now;        
         m_lastGameoverTimestampInitied = true;
-        PlayerPrefKeys.SetTimestamp("code1", m_lastGameoverTimestamp);
+        PlayerPrefKeys.SetTimestamp(PlayerPrefKeys.BONUS_SOMBRERO_LAST_TIMESTAMP, m_lastGameoverTimestamp);
     }		
 
     public bool NeedScheduleBonusSombreroNotification(out DateTime notificationTime1, out DateTime notificationTime2)

@@ -83,7 +83,7 @@ public class Coin : MonoBehaviour
 
             // Completion requires reaching the target x and y exactly; MoveTowards lands on the
             // target, so the equality holds.
-            if (Mathf.Approximately(m_transform.position.x,  0f))
+            if (Mathf.Approximately(m_transform.position.x,  FLY_TO_TOP_BORDER_X))
             {
                 if (m_transform.position.y >= FLY_TO_TOP_BORDER_Y)
                 {
@@ -103,7 +103,7 @@ public class Coin : MonoBehaviour
             Vector3 dist = m_transform.position - MonoSingleton<Frog>.Instance.m_transform.position;
             float distance = dist.magnitude;
             // if it would have time to fly to frog, fly, if not, just move
-            if (!m_magneticMode && distance < 3.5f && MonoSingleton<Frog>.Instance.isLevelStarted)
+            if (!m_magneticMode && distance < Frog.ACTIVE_MAGNET_RADIUS && MonoSingleton<Frog>.Instance.isLevelStarted)
             {
                 m_magneticMode = true;
             }

@@ -426,7 +426,7 @@ public class GameMenu : MonoSingleton<GameMenu>
 			// Example: a 2 m forward move at multiplier 1 and timeScale 1 adds 3 * 2 * 1 * 1 = 6
 			// points. The fractional part stays in m_scoreFloat, so small moves still add up over
 			// later frames.
-			m_scoreFloat += SCORE_PER_METER * frog_z_shift * (float)m_scoreMultiplierByPlatforms * scaledTimeScale;
+			m_scoreFloat += SCORE_PER_METER * frog_z_shift * m_scoreMultiplierByPlatforms * scaledTimeScale;
 			
 			m_score = (int)m_scoreFloat;
 			
@@ -445,10 +445,10 @@ public class GameMenu : MonoSingleton<GameMenu>
 				
 		// Distance is the whole-metre part of z, and it only ever increases. Any backward move
 		// leaves the counter where it was.
-		int _distFrog = (int)frogTransform.position.z;				
-		if (_distFrog > traveledDistance)				
+		int frogDistance = (int)frogTransform.position.z;				
+		if (frogDistance > traveledDistance)				
 		{					
-			traveledDistance = _distFrog;
+			traveledDistance = frogDistance;
 					
 			UpdateDistanceText();	
 			
@@ -1229,8 +1229,8 @@ public class GameMenu : MonoSingleton<GameMenu>
 		}
 		else
 		{			
-			Transform swT = sectionsChanging_tweenPosition.cachedTransform;
-			swT.localPosition = new Vector3(destination_x, swT.localPosition.y, swT.localPosition.z);			
+			Transform pagesTransform = sectionsChanging_tweenPosition.cachedTransform;
+			pagesTransform.localPosition = new Vector3(destination_x, pagesTransform.localPosition.y, pagesTransform.localPosition.z);			
 						
 			// Without animation there is no tween to call this at the end, so it is called
 			// directly.
@@ -1613,16 +1613,16 @@ public class GameMenu : MonoSingleton<GameMenu>
 
 	public void SaveStoreValues(int sectionMode) 
 	{
-		PlayerPrefs.SetInt("SectionMode", sectionMode);
+		PlayerPrefs.SetInt(PlayerPrefKeys.STORE_SECTION_MODE, sectionMode);
 	}
 		
 	public void SaveCommonSettings()
 	{						
-		PlayerPrefs.SetFloat("SFXVolume", soundSlider.sliderValue);
-		PlayerPrefs.SetFloat("MusicVolume", musicSlider.sliderValue);						
+		PlayerPrefs.SetFloat(PlayerPrefKeys.SOUND_VOLUME, soundSlider.sliderValue);
+		PlayerPrefs.SetFloat(PlayerPrefKeys.MUSIC_VOLUME, musicSlider.sliderValue);						
 		
-		PlayerPrefs.SetInt("ControlMode", (MonoSingleton<Frog>.Instance.controlsModeAccelerometer ? 1 : 0) );
-		PlayerPrefs.SetFloat("ControlCoefVelX", controlCoefVelX);					
+		PlayerPrefs.SetInt(PlayerPrefKeys.CONTROL_MODE, (MonoSingleton<Frog>.Instance.controlsModeAccelerometer ? 1 : 0) );
+		PlayerPrefs.SetFloat(PlayerPrefKeys.CONTROL_COEF_VEL_X, controlCoefVelX);					
 		
 		PlayerPrefs.Save();
 	}
@@ -1681,7 +1681,7 @@ public class GameMenu : MonoSingleton<GameMenu>
 			
 			backgroundPlayer.SetupSoundsVolume(0);
 			
-			PlayerPrefs.SetInt("SFXMuted", 1);
+			PlayerPrefs.SetInt(PlayerPrefKeys.SOUND_MUTED, 1);
 		}
 		else
 		{
@@ -1690,7 +1690,7 @@ public class GameMenu : MonoSingleton<GameMenu>
 			
 			backgroundPlayer.SetupSoundsVolume(soundSlider.sliderValue);
 			
-			PlayerPrefs.SetInt("SFXMuted", 0);
+			PlayerPrefs.SetInt(PlayerPrefKeys.SOUND_MUTED, 0);
 		}			
 				
 		SetSoundSliderMuted(soundMuteMode);
@@ -1715,7 +1715,7 @@ public class GameMenu : MonoSingleton<GameMenu>
 			
 			backgroundPlayer.SetMusicVolume(0);
 			
-			PlayerPrefs.SetInt("MusicMuted", 1);			
+			PlayerPrefs.SetInt(PlayerPrefKeys.MUSIC_MUTED, 1);			
 		}
 		else
 		{			
@@ -1724,7 +1724,7 @@ public class GameMenu : MonoSingleton<GameMenu>
 			
 			backgroundPlayer.SetMusicVolume(musicSlider.sliderValue);
 			
-			PlayerPrefs.SetInt("MusicMuted", 0);
+			PlayerPrefs.SetInt(PlayerPrefKeys.MUSIC_MUTED, 0);
 		}
 										
 		SetMusicSliderMuted(musicMuteMode);

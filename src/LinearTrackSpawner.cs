@@ -10,9 +10,9 @@ public class LinearTrackSpawner : ITrackSpawner {
   public LinearTrackSpawner(float lengthZ, IPlatformSpawner platformSpawner, float startXOffsCoeff, float endXOffsCoeff) {
     m_platformSpawner = platformSpawner;
     m_lengthZ = lengthZ;
-    // Coefficients are doubled, so a coefficient of 1 means x = 2, the river edge used elsewhere.
-    m_xOffsetStart = startXOffsCoeff * 2;
-    m_xOffsetEnd = endXOffsCoeff * 2;
+    // Coefficients scale the spawning range, so a coefficient of 1 means x = 2, the river edge.
+    m_xOffsetStart = startXOffsCoeff * LevelSettings.SPAWNING_RANGE_X;
+    m_xOffsetEnd = endXOffsCoeff * LevelSettings.SPAWNING_RANGE_X;
   }
 
   public IEnumerator GenerateLevel(float lastZOffs) {

@@ -13,7 +13,7 @@ public class LocalRunsHistoryScript : MonoSingleton<LocalRunsHistoryScript>
         base.Init();
         m_history.Load();
         
-        m_customPlayerName = PlayerPrefs.GetString("PlayerName", null);
+        m_customPlayerName = PlayerPrefs.GetString(PlayerPrefKeys.CUSTOM_PLAYER_NAME, null);
         // An empty saved name is treated as no custom name.
         if (string.IsNullOrEmpty(m_customPlayerName))
         {
@@ -43,7 +43,7 @@ public class LocalRunsHistoryScript : MonoSingleton<LocalRunsHistoryScript>
         if (!newName.Equals(GetPlayerName()))
         {
             m_customPlayerName = newName;
-            PlayerPrefs.SetString("PlayerName", m_customPlayerName);
+            PlayerPrefs.SetString(PlayerPrefKeys.CUSTOM_PLAYER_NAME, m_customPlayerName);
         }
     }
 

@@ -363,9 +363,9 @@ public class MainMenu : MonoBehaviour
 			frogInMenu.ChangeSkin((byte)StoreInterface.instance.GetCurrentSkin());
 			frog.m_transform.position = frogInMenu.finishPos;
 
-			FrogInMenu frogInMenu2 = frog.additionalFrog.GetComponent<FrogInMenu>();
-			frogInMenu2.CancelInvoke();
-			frogInMenu2.enabled = false;
+			FrogInMenu additionalFrogInMenu = frog.additionalFrog.GetComponent<FrogInMenu>();
+			additionalFrogInMenu.CancelInvoke();
+			additionalFrogInMenu.enabled = false;
 		}
 		if (frogInMenu.enabled)
 		{
@@ -475,7 +475,7 @@ public class MainMenu : MonoBehaviour
 
 		// If SectionMode has never been saved, it falls back to 1, the same default that TakeData
 		// uses.
-		int sectionMode = PlayerPrefs.GetInt("SectionMode", 1);
+		int sectionMode = PlayerPrefs.GetInt(PlayerPrefKeys.STORE_SECTION_MODE, 1);
 		gameMenu.HideClosedSections(sectionMode);
 		if (sectionMode == 0)
 		{
@@ -598,9 +598,9 @@ public class MainMenu : MonoBehaviour
 		GameCenter.Instance.ShowAchievementsUI();
 	}
 
-	private void SetResetStatisticsDialogBlocked(bool state)
+	private void SetResetStatisticsDialogBlocked(bool blocked)
 	{
-		if (!state)
+		if (!blocked)
 		{
 			resetStatisticButtonLabel.color = resetStatisticButtonLabelInitialColor;
 			resetStatisticButtonLabel.effectStyle = UILabel.Effect.Shadow;
@@ -611,7 +611,7 @@ public class MainMenu : MonoBehaviour
 			resetStatisticButtonLabel.effectStyle = UILabel.Effect.None;
 		}
 
-		resetStatisticsButton.collider.enabled = !state;
+		resetStatisticsButton.collider.enabled = !blocked;
 	}
 
 	private void ResetInSettings()
@@ -729,13 +729,13 @@ public class MainMenu : MonoBehaviour
 	{
 		// The background player survives scene loads, so an existing clone is reused and no
 		// duplicate is created.
-		GameObject newObj = GameObject.Find("Background Player Prefab(Clone)");
-		if (!newObj)
+		GameObject backgroundPlayerObject = GameObject.Find("Background Player Prefab(Clone)");
+		if (!backgroundPlayerObject)
 		{
-			newObj = (GameObject)GameObject.Instantiate(backgroundPlayerPrefab);
-			DontDestroyOnLoad(newObj);
+			backgroundPlayerObject = (GameObject)GameObject.Instantiate(backgroundPlayerPrefab);
+			DontDestroyOnLoad(backgroundPlayerObject);
 		}
-		backgroundPlayer = newObj.GetComponent<BackgroundPlayer>();
+		backgroundPlayer = backgroundPlayerObject.GetComponent<BackgroundPlayer>();
 		gameMenu.backgroundPlayer = backgroundPlayer;
 	}
 
@@ -897,7 +897,7 @@ public class MainMenu : MonoBehaviour
 		// and coins are moved into view by shifting the swipe bunch by one or two page steps, and
 		// the tween target and scroller position are set to match so the next swipe starts from
 		// there. pageStep_x must already be set by SetupPagesValues in Awake.
-		switch (PlayerPrefs.GetInt("SectionMode", 1))
+		switch (PlayerPrefs.GetInt(PlayerPrefKeys.STORE_SECTION_MODE, 1))
 		{
 			case 0:
 				gameMenu.ToggleSectionButtonSprite(gameMenu.store_clothingButtonSprite, true);
@@ -919,11 +919,11 @@ public class MainMenu : MonoBehaviour
 				break;
 		}
 
-		gameMenu.soundSlider.sliderValue = PlayerPrefs.GetFloat("SFXVolume", 1.0f);
-		gameMenu.musicSlider.sliderValue = PlayerPrefs.GetFloat("MusicVolume", 1.0f);
+		gameMenu.soundSlider.sliderValue = PlayerPrefs.GetFloat(PlayerPrefKeys.SOUND_VOLUME, 1.0f);
+		gameMenu.musicSlider.sliderValue = PlayerPrefs.GetFloat(PlayerPrefKeys.MUSIC_VOLUME, 1.0f);
 		// When muted, the sound volume is set to 0 but the slider keeps its saved value, so
 		// unmuting can restore it.
-		if (PlayerPrefs.GetInt("SFXMuted", 0) == 1)
+		if (PlayerPrefs.GetInt(PlayerPrefKeys.SOUND_MUTED, 0) == 1)
 		{
 			gameMenu.MuteSoundForceSet(true);
 			backgroundPlayer.SetupSoundsVolume(0.0f);
@@ -932,7 +932,7 @@ public class MainMenu : MonoBehaviour
 		{
 			backgroundPlayer.SetupSoundsVolume(gameMenu.soundSlider.sliderValue);
 		}
-		if (PlayerPrefs.GetInt("MusicMuted", 0) == 1)
+		if (PlayerPrefs.GetInt(PlayerPrefKeys.MUSIC_MUTED, 0) == 1)
 		{
 			gameMenu.MuteMusicForceSet(true);
 			backgroundPlayer.SetMusicVolume(0.0f);
@@ -940,13 +940,13 @@ public class MainMenu : MonoBehaviour
 		else
 			backgroundPlayer.SetMusicVolume(gameMenu.musicSlider.sliderValue);
 
-		if (PlayerPrefs.GetInt("ControlMode", 1) == 0)
+		if (PlayerPrefs.GetInt(PlayerPrefKeys.CONTROL_MODE, 1) == 0)
 			gameMenu.ToggleControlMode(false);
 
-		gameMenu.controlCoefVelX = PlayerPrefs.GetFloat("ControlCoefVelX", 14.0f);
+		gameMenu.controlCoefVelX = PlayerPrefs.GetFloat(PlayerPrefKeys.CONTROL_COEF_VEL_X, 14.0f);
 		// The slider runs from 0 to 1 and maps to a coefficient of 0 to 30; the default 14 puts
 		// the slider at about 0.47.
-		gameMenu.controlSlider.sliderValue = gameMenu.controlCoefVelX / 30.0f;
+		gameMenu.controlSlider.sliderValue = gameMenu.controlCoefVelX / GameMenu.CONTROL_COEF_MAX_VEL_X;
 		gameMenu.playSFXTestOnMouseUp = false;
 
 		MonoSingleton<Frog>.Instance.landingSpotMode = false;

@@ -10,23 +10,23 @@ public class ReviewRequestController : MonoSingleton<ReviewRequestController>
 
 	protected void Start ()
 	{
-		if (PlayerPrefs.HasKey ("NoReviewQuestions")) {
+		if (PlayerPrefs.HasKey (PlayerPrefKeys.REVIEW_NOT_ASK_ANYMORE)) {
 			// This user does not want to see a rate request
 			return;
 		}
 		
-		if (!PlayerPrefs.HasKey ("code2") || MonoSingleton<GameVersion>.Instance.isVesionChangeInThisRun) {
+		if (!PlayerPrefs.HasKey (PlayerPrefKeys.REVIEW_REQUEST_LAST_TIMESTAMP) || MonoSingleton<GameVersion>.Instance.isVesionChangeInThisRun) {
 			// Reset and wait for the next entry
-			PlayerPrefKeys.SetTimestamp ("code2", DateTime.Now);
+			PlayerPrefKeys.SetTimestamp (PlayerPrefKeys.REVIEW_REQUEST_LAST_TIMESTAMP, DateTime.Now);
 			return;
 		}
 		
-		DateTime lastTimestamp = PlayerPrefKeys.GetTimestamp ("code2", DateTime.Now);
+		DateTime lastTimestamp = PlayerPrefKeys.GetTimestamp (PlayerPrefKeys.REVIEW_REQUEST_LAST_TIMESTAMP, DateTime.Now);
 		if ((DateTime.Now - lastTimestamp).TotalDays < MIN_DAYS_BETWEEN_REQUESTS) {
 			return;
 		}
 		
-		PlayerPrefKeys.SetTimestamp ("code2", DateTime.Now);
+		PlayerPrefKeys.SetTimestamp (PlayerPrefKeys.REVIEW_REQUEST_LAST_TIMESTAMP, DateTime.Now);
 		RequestReview ();
 	}
 	
@@ -49,7 +49,7 @@ public class ReviewRequestController : MonoSingleton<ReviewRequestController>
 			break;
 		case (2):
 			// No more
-			PlayerPrefs.SetString ("NoReviewQuestions", "*");
+			PlayerPrefs.SetString (PlayerPrefKeys.REVIEW_NOT_ASK_ANYMORE, "*");
 			break;
 		}
 	}

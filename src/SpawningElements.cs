@@ -55,8 +55,8 @@ public class SpawningElements : MonoSingleton <SpawningElements>
 	/// </summary>
 	public float GetCoinProbabilityIncrease(float z)
 	{
-		if (z < m_lastMagnetZ + 30)
-			return 0.6f;
+		if (z < m_lastMagnetZ + LevelSettings.COIN_PROBABILITY_INCREASE_AFTER_MAGNET_LENGTH)
+			return LevelSettings.COIN_PROBABILITY_INCREASE_AFTER_MAGNET;
 		else
 			return 0;
 	}
@@ -85,8 +85,8 @@ public class SpawningElements : MonoSingleton <SpawningElements>
 		int coinCountInPool = count;
 
         m_coinsCollection = PoolManager.poolCollections["Coins"];
-        m_coinsCollection.AddPool(coinPrefab, Mathf.RoundToInt(coinCountInPool));
-        m_coinsCollection.AddPool(superCoinPrefab, Mathf.RoundToInt(coinCountInPool) + count);
+        m_coinsCollection.AddPool(coinPrefab, coinCountInPool);
+        m_coinsCollection.AddPool(superCoinPrefab, coinCountInPool + count);
 
         int obstaclesCount = (int)(count / 2f);
 
@@ -133,9 +133,9 @@ public class SpawningElements : MonoSingleton <SpawningElements>
         ParticleSystem particle = powerupGameObject.GetComponent<Powerup>().ActiveEffectPrefab;
         if (particle != null) m_effectsCollection.AddPool(particle.gameObject, 5);
     }
-    private void InitActiveEffectPlatformPool(GameObject powerupGameObject)
+    private void InitActiveEffectPlatformPool(GameObject platformGameObject)
     {
-        ParticleSystem particle = powerupGameObject.GetComponent<Platform>().JumpOutEffectPrefab;
+        ParticleSystem particle = platformGameObject.GetComponent<Platform>().JumpOutEffectPrefab;
         if (particle != null) m_effectsCollection.AddPool(particle.gameObject, 5);
     }
 
@@ -315,7 +315,7 @@ public class SpawningElements : MonoSingleton <SpawningElements>
 	{
 		pos.z += 1;
 
-		if(pos.z - m_lastWoodObstacleDistance_z >= 22f && MonoSingleton<LevelSettings>.Instance.ObstacleIsWood(pos.z))
+		if(pos.z - m_lastWoodObstacleDistance_z >= LevelSettings.MIN_WOOD_OBSTACLE_DISTANCE_Z && MonoSingleton<LevelSettings>.Instance.ObstacleIsWood(pos.z))
 		{
 			SpawnWoodObstacle(pos);
 			return null;
@@ -348,27 +348,27 @@ public class SpawningElements : MonoSingleton <SpawningElements>
 		pos.x = Random.Range(4.1f, 5.2f) * Mathf.Sign(pos.x);
 		pos.y = 0.5f;
 
-		float angleX = 0;
+		float yAngle = 0;
 
 		if(pos.x > 0)
-			angleX = 180;
+			yAngle = 180;
 
-        m_obstaclesCollection.Spawn(woodObstaclePrefab, pos, Quaternion.Euler(0, angleX, 0));
+        m_obstaclesCollection.Spawn(woodObstaclePrefab, pos, Quaternion.Euler(0, yAngle, 0));
 		
 		#region check if platform exists around
 
 		// Checks a one-unit strip of z just behind the log, reaching two units from the centre
 		// toward the log's side. If no non-empty platform is there, a bubble is placed in the
 		// middle of the strip.
-		float leftSideX = 0;
-		float rightSideX = pos.x > 0 ? 2 : -2;
+		float centreX = 0;
+		float logSideX = pos.x > 0 ? 2 : -2;
 
 		float neededPlatformPosCehckerEndZ = pos.z - 1;
 		float neededPlatformPosCehckerStratZ = neededPlatformPosCehckerEndZ - 1f;
 
-		if(!m_platformsCache.hasNotEmptyPlatformInArea(neededPlatformPosCehckerStratZ, neededPlatformPosCehckerEndZ, leftSideX, rightSideX))
+		if(!m_platformsCache.hasNotEmptyPlatformInArea(neededPlatformPosCehckerStratZ, neededPlatformPosCehckerEndZ, centreX, logSideX))
 		{
-            SpawnPlatformBubble(new Vector3((leftSideX + rightSideX) / 2, 0, (neededPlatformPosCehckerEndZ + neededPlatformPosCehckerStratZ) / 2));
+            SpawnPlatformBubble(new Vector3((centreX + logSideX) / 2, 0, (neededPlatformPosCehckerEndZ + neededPlatformPosCehckerStratZ) / 2));
 		}
 		#endregion
 	}
@@ -382,9 +382,9 @@ public class SpawningElements : MonoSingleton <SpawningElements>
 		
 		pos.y = 0.5f;
 		
-		float angleX = Random.value > 0.5f ? 0 : 180f;
+		float yAngle = Random.value > 0.5f ? 0 : 180f;
 
-    	m_obstaclesCollection.Spawn(woodObstaclePrefab, pos, Quaternion.Euler(0, angleX, 0));
+    	m_obstaclesCollection.Spawn(woodObstaclePrefab, pos, Quaternion.Euler(0, yAngle, 0));
 	}
 
 	public ICollection<PoolDetector> GetActiveWoodObstaclesList()
@@ -394,7 +394,7 @@ public class SpawningElements : MonoSingleton <SpawningElements>
 
 	/// <summary>
 	/// Height is an absolute world y. Platform types not listed keep height 0. Searose and lily
-	/// trampolines reuse COIN_STANDALONE_PROBABILITY, so its value is 0.1.
+	/// trampolines sit at 0.1.
 	/// </summary>
 	public Powerup SpawnPowerup(Platform platformScript, Powerup.Type powerupType, bool allowAdditions)
 	{
@@ -405,7 +405,7 @@ public class SpawningElements : MonoSingleton <SpawningElements>
 		{
 			case Powerup.Type.Searose:
 				prefab = searosePrefab;
-				height = SpawningElements.COIN_STANDALONE_PROBABILITY;
+				height = 0.1f;
 				break;
 	        
 			case Powerup.Type.Trampoline:
@@ -413,7 +413,7 @@ public class SpawningElements : MonoSingleton <SpawningElements>
 				switch(platformScript.type)
 				{
 					case Platform.Type.Lily:
-						height = SpawningElements.COIN_STANDALONE_PROBABILITY;
+						height = 0.1f;
 						break;
 					case Platform.Type.Stone:
 						height = 0.45f;
@@ -653,11 +653,11 @@ public class SpawningElements : MonoSingleton <SpawningElements>
 
         ICollection<PoolDetector> activeObstacles = m_obstaclesCollection.GetActiveObjects();
 
-		foreach(PoolDetector platformDetector in activeObstacles)
+		foreach(PoolDetector obstacleDetector in activeObstacles)
 		{
-			if (exceptDetector == platformDetector)
+			if (exceptDetector == obstacleDetector)
 				continue;
-			platformDetector.pool.Deactivate(platformDetector);
+			obstacleDetector.pool.Deactivate(obstacleDetector);
 		}
 	}
 
