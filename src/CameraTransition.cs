@@ -36,13 +36,13 @@ public class CameraTransition : MonoBehaviour
         m_inited = true;
 
         m_targetTransformPos = targetTransform.position;
-        Vector3 pos1 = m_cachedTransform.position - m_targetTransformPos;
-        Vector3 pos2 = finishPos - m_targetTransformPos;
+        Vector3 startOffset = m_cachedTransform.position - m_targetTransformPos;
+        Vector3 finishOffset = finishPos - m_targetTransformPos;
         // Only horizontal distance counts toward the radius, because height is changed separately.
-        pos1.y = pos2.y = 0;
+        startOffset.y = finishOffset.y = 0;
 
-        float initialMagnitude = pos1.magnitude;
-        float targetMagnitude = pos2.magnitude;
+        float initialMagnitude = startOffset.magnitude;
+        float targetMagnitude = finishOffset.magnitude;
 
         // for optimization
         deltaMagPerSecond = (targetMagnitude - initialMagnitude) / DURATION;

@@ -117,9 +117,9 @@ public class Fish : MonoBehaviour
 
     public void ScareFishFrom(Ray ray, Vector3 point)
     {
-        float distance2 = DistanceToRaySqr(ray, m_transform.position);
+        float sqrDistance = DistanceToRaySqr(ray, m_transform.position);
 
-        if (distance2 > SCARE_EFFECT_RADIUS * SCARE_EFFECT_RADIUS)
+        if (sqrDistance > SCARE_EFFECT_RADIUS * SCARE_EFFECT_RADIUS)
         {
             return;
         }
@@ -131,10 +131,10 @@ public class Fish : MonoBehaviour
     {
         Vector3 dist = point - m_transform.position;
         dist.y = 0;
-        float distance2 = dist.sqrMagnitude;
+        float sqrDistance = dist.sqrMagnitude;
 
         // A big splash uses 5 times the radius, since the squared radius is multiplied by 25.
-        if (distance2 > SCARE_EFFECT_RADIUS * SCARE_EFFECT_RADIUS * (bigRadius ? 25f : 1f))
+        if (sqrDistance > SCARE_EFFECT_RADIUS * SCARE_EFFECT_RADIUS * (bigRadius ? 25f : 1f))
         {
             return;
         }
@@ -145,19 +145,19 @@ public class Fish : MonoBehaviour
     private void Scare(Vector3 point, bool bigSplash = false)
     {
         Vector3 pos = m_transform.localPosition;
-        Vector3 point2 = m_transform.parent.InverseTransformPoint(point);
+        Vector3 localPoint = m_transform.parent.InverseTransformPoint(point);
 
         // increase speed 
         m_movingSpeed *= SCARE_EFFECT_SPEED_MULTIPLIER * (bigSplash ? 3 : 1);
         m_lastSpeed = m_movingSpeed;
 
         // start moving in opp dir
-        Vector3 distance = pos - point2; // in local space
-        distance.Normalize();
+        Vector3 fleeDirection = pos - localPoint; // in local space
+        fleeDirection.Normalize();
 
         float targetDistance = Random.Range(SCARE_EFFECT_DISTANCE_MIN, SCARE_EFFECT_DISTANCE_MAX);
 
-        m_movingTo = distance * targetDistance + pos;
+        m_movingTo = fleeDirection * targetDistance + pos;
     }
 
     private static float DistanceToRay(Ray ray, Vector3 point)

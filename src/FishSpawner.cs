@@ -107,17 +107,17 @@ public class FishSpawner : MonoSingleton<FishSpawner>
 
     public void ScareFishesFrom(Ray ray, Vector3 point)
     {
-        foreach (var itr in m_spawnedPacks)
+        foreach (var pack in m_spawnedPacks)
         {
-            itr.ScareFishesFrom(ray, point);
+            pack.ScareFishesFrom(ray, point);
         }
     }
 
     public void ScareFishesFrom(Vector3 point, bool bigRadius = false)
     {
-        foreach (var itr in m_spawnedPacks)
+        foreach (var pack in m_spawnedPacks)
         {
-            itr.ScareFishesFrom(point, bigRadius);
+            pack.ScareFishesFrom(point, bigRadius);
         }
     }
 }

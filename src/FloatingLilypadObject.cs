@@ -118,9 +118,9 @@ public class FloatingLilypadObject : MonoBehaviour
 			float deltaTime = Time.deltaTime;
 			Vector3 newPosition = m_transform.localPosition;
 			
-			Vector3 shakeOffset = newPosition - m_targetPos;
+			Vector3 offsetFromTarget = newPosition - m_targetPos;
 			
-			newPosition -= shakeOffset * deltaTime;
+			newPosition -= offsetFromTarget * deltaTime;
 			
 			m_transform.localPosition = newPosition;
 			

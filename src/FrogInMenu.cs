@@ -270,8 +270,8 @@ public class FrogInMenu : MonoBehaviour
 		
 		// Only the x and z of the forward axis are used, so height speed comes only from
 		// verticalVelocity. Example: forward (0,0,1) with 4 and 6 gives velocity (0,6,4).
-		Vector3 up = m_transform.forward;
-		m_rigidbody.velocity = new Vector3(horizontalVelocity * up.x, verticalVelocity, horizontalVelocity * up.z);
+		Vector3 forward = m_transform.forward;
+		m_rigidbody.velocity = new Vector3(horizontalVelocity * forward.x, verticalVelocity, horizontalVelocity * forward.z);
 		
 		frogAnimation.Play();
 	}

@@ -531,7 +531,7 @@ public class GameCenter
 	{
 		var achievement = GetAchievement(achievementId);
 		// Counts as not complete when the list is not loaded or has no entry with this id.
-		return achievement == null ? false : achievement.completed;
+		return achievement != null && achievement.completed;
 	}
 	
 	public void SetAchievementCompleted(Achievement achievement)

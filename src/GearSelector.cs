@@ -235,9 +235,9 @@ public class GearSelector : MonoBehaviour {
 	
 	private void ChangeGearDescription(bool withoutGear)
 	{
-		string gearNameLocalizationKey = withoutGear ? GetNoItemLocalizationKey() : GetItemDescriptionLocalizationKey(gearData[targetGearIndex].clothingItemId);
-		string name = Language.Get(gearNameLocalizationKey);
-		MonoSingleton<StoreInfoSign>.Instance.SetValue(name);
+		string descriptionLocalizationKey = withoutGear ? GetNoItemLocalizationKey() : GetItemDescriptionLocalizationKey(gearData[targetGearIndex].clothingItemId);
+		string description = Language.Get(descriptionLocalizationKey);
+		MonoSingleton<StoreInfoSign>.Instance.SetValue(description);
 	}
 	
 	private string GetCategoryNameLocalizationKey()

@@ -46,7 +46,7 @@ public class LevelGenerator : MonoSingleton<LevelGenerator> {
 		var cameraMaxSpawnZ = m_cameraTransform.position.z + LevelSettings.MAX_SPAWN_DISTANCE_Z;
 		// Every yielded item must either advance z or lead to something that does, or this loop
 		// never leaves the frame.
-		while ((m_lastPosition.z <= cameraMaxSpawnZ)) {
+		while (m_lastPosition.z <= cameraMaxSpawnZ) {
 			if (!m_generatorsStack.Peek().MoveNext()) {
 				m_generatorsStack.Pop();
 				continue;

@@ -83,11 +83,11 @@ public class LightRays : MonoBehaviour
 
 	void Update()
 	{
-        float cameraPos = m_mainCameraTransform.position.z;
+        float cameraZ = m_mainCameraTransform.position.z;
 
 		for (int i = 0; i < m_rayMaterials.Length; ++i)
 		{
-            float dist = Mathf.Abs(cameraPos - m_rayTransforms[i].position.z);
+            float dist = Mathf.Abs(cameraZ - m_rayTransforms[i].position.z);
             // Alpha is 1 at 4 or more units away and 0 at 2 or fewer. For example, 3 units gives
             // 0.5. The result is then capped by the shared maximum.
             float alpha = (dist - DISTANCE_FADEOUT_TO) / (DISTANCE_FADEOUT_FROM - DISTANCE_FADEOUT_TO);

@@ -85,14 +85,14 @@ public class ResettableObject : MonoBehaviour
 		// SendMessage reaches only active objects, so an inactive target is switched on for the
 		// call and switched off again. RequireReceiver logs an error if no method matches the
 		// name.
-		bool taretState = OnResetCallbackTaget.active;
+		bool targetWasActive = OnResetCallbackTaget.active;
 
-		if (!taretState)
+		if (!targetWasActive)
 			OnResetCallbackTaget.active = true;
 
 		OnResetCallbackTaget.SendMessage(OnResetCallbackName, gameObject, SendMessageOptions.RequireReceiver);
 
-		if (!taretState)
+		if (!targetWasActive)
 			OnResetCallbackTaget.active = false;
    	}
 

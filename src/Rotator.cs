@@ -32,7 +32,7 @@ public class Rotator : MonoBehaviour {
 			
 			// Each frame closes one sixth of the remaining gap, which gives an ease-out toward the
 			// target.
-			eulerAngles.y = (eulerAngles.y * 5 + targetRotAngle) / (6);
+			eulerAngles.y = (eulerAngles.y * 5 + targetRotAngle) / 6;
 			targetTransform.eulerAngles = eulerAngles;
 		}
 	}

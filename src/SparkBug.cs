@@ -45,7 +45,7 @@ public class SparkBug : MonoBehaviour
 		// Quantizes a random value in [-range, range] to multiples of range/ShakeAccelStepCount;
 		// with range 0.25 and 3 steps the result is one of -0.25, -0.167, -0.083, 0, 0.083, 0.167
 		// or 0.25. A zero step count gives a division by zero.
-		float step = range / (float)ShakeAccelStepCount;
+		float step = range / ShakeAccelStepCount;
 		return Mathf.Round( UnityEngine.Random.Range( -range, range ) / step ) * step;
 	}
 
@@ -99,12 +99,12 @@ public class SparkBug : MonoBehaviour
 	private void ProcessUpdateAvoidVelocity()
 	{
 		Vector3 diff = m_transform.position - AvoidObject.position;
-		float dist = diff.sqrMagnitude;
+		float sqrDist = diff.sqrMagnitude;
 		// Pushes away only inside AvoidDistance, and harder the closer it is: at distance 1 with
 		// AvoidDistance 3 the push is 2 * AvoidSpringCoeff per second.
-		if( dist < m_avoidDistanceSquared )
+		if( sqrDist < m_avoidDistanceSquared )
 		{
-			float realDist = Mathf.Sqrt( dist );
+			float realDist = Mathf.Sqrt( sqrDist );
 			float scalar = AvoidDistance - realDist;
 			// A bug exactly on the avoided object gives realDist 0 and a NaN direction.
 			diff = ( diff / realDist ) * scalar;

@@ -5,7 +5,7 @@ public class StartingLilypad : MonoBehaviour
 	private const float IDLE_OFFSET = 3.5f;
 	private const float SPIN_OFFSET = 4.5f;
 
-    public const float ANGLE_X_IN_CLOTHING_STORE = 331.0f;
+    public const float ANGLE_Y_IN_CLOTHING_STORE = 331.0f;
 
 	public ClothingStore clothingStore;
 	public TweenRotation tweenRotation;
@@ -64,12 +64,12 @@ public class StartingLilypad : MonoBehaviour
 	{
 		float randomX = UnityEngine.Random.Range( -IDLE_OFFSET, IDLE_OFFSET );
 		float randomY = 0.0f;
-        // In the clothing store the Y target wobbles around ANGLE_X_IN_CLOTHING_STORE rather than
+        // In the clothing store the Y target wobbles around ANGLE_Y_IN_CLOTHING_STORE rather than
         // around zero.
         if ( !clothingStore.IsOpen )
             randomY = UnityEngine.Random.Range(-IDLE_OFFSET, IDLE_OFFSET);
         else
-            randomY = UnityEngine.Random.Range( ANGLE_X_IN_CLOTHING_STORE - IDLE_OFFSET, ANGLE_X_IN_CLOTHING_STORE + IDLE_OFFSET);
+            randomY = UnityEngine.Random.Range( ANGLE_Y_IN_CLOTHING_STORE - IDLE_OFFSET, ANGLE_Y_IN_CLOTHING_STORE + IDLE_OFFSET);
 		float randomZ = UnityEngine.Random.Range( -IDLE_OFFSET, IDLE_OFFSET );
 
 		idleRotation.from = m_transform.eulerAngles;

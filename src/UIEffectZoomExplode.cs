@@ -28,20 +28,20 @@ public class UIEffectZoomExplode : MonoBehaviour
 
     void Update()
     {
-        float curTime = m_explodeTime - (m_endTime - Time.realtimeSinceStartup);
+        float elapsed = m_explodeTime - (m_endTime - Time.realtimeSinceStartup);
         // Runs 0..1 over 0.25 s. At 0.125 s scale is 1.5 and label alpha 0.5. Lerp clamps scale at
         // 2, but alpha goes below 0 on the final frame.
-        float time = curTime / m_explodeTime;
-        float scale = Mathf.Lerp(1f, m_explodeScale, time);
+        float progress = elapsed / m_explodeTime;
+        float scale = Mathf.Lerp(1f, m_explodeScale, progress);
 
         m_cachedTransform.localScale = m_originalScale * scale;
 
         for (int i = 0; i < m_labels.Length; ++i)
         {
-            m_labels[i].alpha = 1f - time;
+            m_labels[i].alpha = 1f - progress;
         }
 
-        if (curTime >= m_explodeTime)
+        if (elapsed >= m_explodeTime)
         {
             Destroy(gameObject);
         }
@@ -53,13 +53,13 @@ public class UIEffectZoomExplode : MonoBehaviour
     /// </summary>
     public static void RunFor(GameObject source)
     {
-        GameObject explode = (GameObject)Instantiate(source);
-        Transform transformBase = explode.transform;
+        GameObject clone = (GameObject)Instantiate(source);
+        Transform cloneTransform = clone.transform;
         Transform transformSource = source.transform;
-        transformBase.parent = transformSource.parent;
-        transformBase.localPosition = transformSource.localPosition;
-        transformBase.localRotation = transformSource.localRotation;
-        transformBase.localScale = transformSource.localScale;
-        explode.AddComponent<UIEffectZoomExplode>();
+        cloneTransform.parent = transformSource.parent;
+        cloneTransform.localPosition = transformSource.localPosition;
+        cloneTransform.localRotation = transformSource.localRotation;
+        cloneTransform.localScale = transformSource.localScale;
+        clone.AddComponent<UIEffectZoomExplode>();
     }
 }

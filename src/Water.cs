@@ -229,7 +229,7 @@ public class Water : MonoSingleton<Water>
 					// The cooldown starts only on a hit, so missed touches do not use it up.
 					m_nextManualSpawnAllowTime = Time.time + manualSplashSpawnDelay;
 					
-					var pos = (Vector3)hit.point;
+					var pos = hit.point;
 
 					Splash(pos);
 					

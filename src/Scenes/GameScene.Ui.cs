@@ -1121,7 +1121,7 @@ public static partial class GameScene
 		SceneTools.Set(share, "m_coinsForShareIcon", UiSprite("CoinsIcon", button.transform, "icon_coin"));
 	}
 
-	// The music and sound player the main menu clones and keeps across loads: ten sources and one
+	// The music and sound player the main menu clones and keeps across loads: eleven sources and one
 	// blank clip in each list of clips it picks from.
 	static GameObject UiBackgroundPlayerPrefab(Transform assets)
 	{
