@@ -240,11 +240,6 @@ public class GearSelector : MonoBehaviour {
 		MonoSingleton<StoreInfoSign>.Instance.SetValue(description);
 	}
 	
-	private string GetCategoryNameLocalizationKey()
-	{
-		return "STORE_" + clothingCategory.Name;
-	}
-	
 	private string GetNoItemLocalizationKey()
 	{
 		return "STORE_NO_" + clothingCategory.Name;
