@@ -141,7 +141,7 @@ public class StatisticsMenu : SDAnimatedMenu
 			sectionTransform.localPosition = new Vector3(sectionTransform.localPosition.x, scrollOffset, sectionTransform.localPosition.z);
 			this.gameMenu.statistics_interactionObject.SetActiveRecursively(false);
 			statistic_draggableCamera.enabled = false;
-			statistic_draggableCamera.rootForBounds = transform;
+			statistic_draggableCamera.rootForBounds = sectionTransform;
 			// The spring is stopped so it can't move the camera while the section slides.
 			SpringPosition springPosition = statistic_draggableCamera.GetComponent<SpringPosition>();
 			if (springPosition != null)

@@ -42,6 +42,7 @@ public class SettingsTests : Game
 
 		Click("HistoryTab");
 		Wait(1);
+		Assert.Same(Private<Transform[]>(Find<StatisticsMenu>(), "sectionsTransforms")[0], Find<GameMenu>().statistic_draggableCamera.rootForBounds);
 		screen = Screen();
 		Assert.Contains("Games played\n2\n", screen);
 		Assert.Contains("High score\n90,000\n", screen);
